@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Model
+{
+    public class CampaignChapter
+    {
+        public string Name;
+        public List<CampaignLevel> Levels;
+    }
+}
