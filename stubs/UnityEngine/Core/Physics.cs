@@ -1,0 +1,236 @@
+// Stand-in for UnityEngine (Unity engine): Rigidbody, colliders, collisions, Physics queries and LayerMask (no simulation).
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class Rigidbody : Component
+    {
+        Vector3 angular;
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get => angular; set => angular = Vector3.ClampMagnitude(value, maxAngularVelocity); }
+        public float mass { get; set; } = 1;
+        public float drag { get; set; }
+        public float maxAngularVelocity { get; set; } = 7;
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public bool detectCollisions { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public RigidbodyInterpolation interpolation { get; set; }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        Vector3 Change(Vector3 f, ForceMode mode) =>
+            mode == ForceMode.Force ? f * Time.fixedDeltaTime / mass
+            : mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime
+            : mode == ForceMode.Impulse ? f / mass : f;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            velocity += Change(force, mode);
+        }
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(rotation * force, mode);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            angularVelocity += Change(torque, mode);
+        }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
+        {
+            explosionPosition.y -= upwardsModifier;
+            var d = position - explosionPosition;
+            float dist = d.magnitude;
+            if (explosionRadius > 0 && dist > explosionRadius) return;
+            float scale = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
+            AddForce((dist > 0 ? d / dist : Vector3.up) * explosionForce * scale, mode);
+        }
+        public void MovePosition(Vector3 p) => position = p;
+        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+        public void WakeUp() { }
+    }
+
+    public abstract class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public Bounds bounds => WorldBounds();
+        internal virtual bool LocalBounds(out Vector3 center, out Vector3 size) { center = size = Vector3.zero; return false; }
+
+        internal virtual Bounds WorldBounds()
+        {
+            if (!LocalBounds(out var center, out var size)) return new Bounds(transform.position, Vector3.zero);
+            Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f));
+                var p = transform.TransformPoint(corner);
+                min = Vector3.Min(min, p);
+                max = Vector3.Max(max, p);
+            }
+            return new Bounds((min + max) / 2, max - min);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override bool LocalBounds(out Vector3 c, out Vector3 s) { c = center; s = size; return true; }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal override Bounds WorldBounds()
+        {
+            var ls = transform.lossyScale;
+            float k = Mathf.Max(Mathf.Abs(ls.x), Mathf.Max(Mathf.Abs(ls.y), Mathf.Abs(ls.z)));
+            return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2 * k);
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2;
+        public int direction { get; set; } = 1;
+        internal override bool LocalBounds(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = Vector3.one * radius * 2;
+            s[direction] = Mathf.Max(height, radius * 2);
+            return true;
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        internal override bool LocalBounds(out Vector3 c, out Vector3 s)
+        {
+            c = s = Vector3.zero;
+            if (sharedMesh == null) return false;
+            var b = sharedMesh.bounds;
+            c = b.center;
+            s = b.size;
+            return true;
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+        public Collider thisCollider { get; internal set; }
+        public Collider otherCollider { get; internal set; }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get; internal set; }
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject?.transform;
+        public Vector3 relativeVelocity { get; internal set; }
+        public Vector3 impulse { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+    }
+
+    public struct LayerMask
+    {
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "InGameEditor" };
+        public int value { get; set; }
+        public static implicit operator int(LayerMask m) => m.value;
+        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
+    }
+
+    public class Cloth : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => false;
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            hitInfo = default;
+            return false;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            hitInfo = default;
+            return false;
+        }
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            hitInfo = default;
+            return false;
+        }
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => new Collider[0];
+
+        public static void Touch(GameObject a, GameObject b)
+        {
+            Collider ca = a.GetComponentInChildren<Collider>(true), cb = b.GetComponentInChildren<Collider>(true);
+            if (ca != null && ca.isTrigger || cb != null && cb.isTrigger)
+            {
+                Send(a, "OnTriggerEnter", cb);
+                Send(b, "OnTriggerEnter", ca);
+                return;
+            }
+            Send(a, "OnCollisionEnter", Hit(a, b, ca, cb));
+            Send(b, "OnCollisionEnter", Hit(b, a, cb, ca));
+        }
+
+        static void Send(GameObject g, string message, object arg)
+        {
+            Engine.Message(g, message, arg);
+            var body = g.GetComponentInParent<Rigidbody>();
+            if (body != null && body.gameObject != g) Engine.Message(body.gameObject, message, arg);
+        }
+
+        static Collision Hit(GameObject self, GameObject other, Collider mine, Collider theirs)
+        {
+            Rigidbody rs = self.GetComponentInParent<Rigidbody>(), ro = other.GetComponentInParent<Rigidbody>();
+            var rel = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero);
+            Vector3 ps = self.transform.position, po = other.transform.position;
+            var normal = (ps - po).normalized;
+            if (normal == Vector3.zero) normal = Vector3.up;
+            var contact = new ContactPoint { point = (ps + po) / 2, normal = normal, thisCollider = mine, otherCollider = theirs };
+            return new Collision
+            {
+                collider = theirs, rigidbody = ro, gameObject = other, relativeVelocity = rel, contacts = new[] { contact },
+                impulse = normal * Mathf.Abs(Vector3.Dot(rel, normal)) * (rs != null ? rs.mass : 1),
+            };
+        }
+    }
+}
