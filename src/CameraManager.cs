@@ -60,18 +60,18 @@ namespace Assets.Scripts
                     break;
                 case 2:
                     cameras[0].rect = new Rect(0, 0, 0.5f, 1);
-                    cameras[1].rect = new Rect(0.5f, 0, 1, 1);
+                    cameras[1].rect = new Rect(0.5f, 0, 0.5f, 1);
                     break;
                 case 3:
-                    cameras[0].rect = new Rect(0, 0.5f, 0.5f, 1);
-                    cameras[1].rect = new Rect(0.5f, 0.5f, 1, 1);
+                    cameras[0].rect = new Rect(0, 0.5f, 0.5f, 0.5f);
+                    cameras[1].rect = new Rect(0.5f, 0.5f, 0.5f, 0.5f);
                     cameras[2].rect = new Rect(0, 0, 0.5f, 0.5f);
                     break;
                 case 4:
-                    cameras[0].rect = new Rect(0, 0.5f, 0.5f, 1);
-                    cameras[1].rect = new Rect(0.5f, 0.5f, 1, 1);
+                    cameras[0].rect = new Rect(0, 0.5f, 0.5f, 0.5f);
+                    cameras[1].rect = new Rect(0.5f, 0.5f, 0.5f, 0.5f);
                     cameras[2].rect = new Rect(0, 0, 0.5f, 0.5f);
-                    cameras[3].rect = new Rect(0.5f, 0, 1, 0.5f);
+                    cameras[3].rect = new Rect(0.5f, 0, 0.5f, 0.5f);
                     break;
                 default:
                     break;

@@ -16,7 +16,7 @@ using Assets.Scripts.Entities;
 using Assets.Scripts.Entities.Ball;
 using Assets.Scripts.Settings;
 using Assets.Scripts.Settings.UI;
-using Assets.Scripts.Utils;
+using Assets.Scripts.utils;
 
 namespace Assets.Scripts
 {

@@ -7,7 +7,6 @@ using Assets.Scripts.Builder.Attributes;
 using Assets.Scripts.Builder.Fragment;
 using Assets.Scripts.enemy.AI;
 using Assets.Scripts.Entities;
-using Assets.Scripts.Menu;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

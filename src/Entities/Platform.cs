@@ -28,6 +28,8 @@ namespace Assets.Scripts.Entities
         private Collider target;
 
         private StateMachine<State, Trigger> stateMachine;
+        private enum State { Up, Down, Broken }
+        private enum Trigger { MoveDown, MoveUp, Break }
         
         void Awake()
         {

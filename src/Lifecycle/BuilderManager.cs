@@ -8,7 +8,6 @@ using Assets.Scripts.Model;
 using Assets.Scripts.UI.Navigation;
 using RTEditor;
 using UnityEngine;
-using Assets.Core.EventBus;
 using Assets.Scripts.Builder.Serialization;
 using Assets.Scripts.LevelEditor;
 using Assets.Core.Extensions;
@@ -264,7 +263,7 @@ namespace Assets.Scripts.Lifecycle {
 		}
 
 		public void CreatePrefab(string prefabId) {
-			var instance = PrefabProvider.CreatePrefab(prefabId).gameObject;
+			var instance = PrefabProvider.CreatePrefab(prefabId, false).gameObject;
 			PlaceGameObject(instance);
 		}
 

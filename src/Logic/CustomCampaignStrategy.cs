@@ -39,8 +39,8 @@ namespace Assets.Scripts.Logic
             base.EndStrategy(reason);
 
             hud.addResult("Race Time", timer.Time);
-            hud.ShowMessage("Race Failed", 3);
-            hud.playFailSonud();
+            hud.ShowMessage(reason == State.Win ? "Race Finished" : "Race Failed", 3);
+            if (reason == State.Win) hud.playVictorySound(); else hud.playFailSonud();
             hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), "\uE879", HUD.ActionPosition.Left);
             hud.ShowAction(() => LevelLoader.Instance.ReloadScene(), "\uE5D5", HUD.ActionPosition.Right);
             log(timer.Time);

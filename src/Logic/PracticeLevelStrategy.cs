@@ -7,7 +7,7 @@ using Assets.Scripts.Lifecycle;
 using Assets.Scripts.Player;
 using Assets.Scripts.triggers.checkpoint;
 using Assets.Scripts.UI;
-using Assets.Scripts.Utils;
+using Assets.Scripts.utils;
 using Assets.Scripts.Model;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;

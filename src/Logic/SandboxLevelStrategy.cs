@@ -6,7 +6,7 @@ using Assets.Scripts.Settings;
 using Assets.Scripts.Settings.UI;
 using Assets.Scripts.triggers.checkpoint;
 using Assets.Scripts.UI.TV;
-using Assets.Scripts.Utils;
+using Assets.Scripts.utils;
 using DG.Tweening;
 using Stateless;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Builder.Serialization;
 using Assets.Scripts.Model.LevelLoading;
 using Assets.Scripts.UI.Navigation;
-using Assets.Scripts.UI.Traits;
 using UnityEngine;
 
 namespace Assets.Scripts.Model {

@@ -58,7 +58,7 @@ namespace Assets.Scripts.UI
             {
                 if (clickable)
                 {
-                    card.OnValueSelected += (Player type) =>
+                    card.OnValueSelected += (Model.Player type) =>
                     {
                         flipCard(card, card.Player.ActorType == ActorType.CPU ? ActorType.Human : ActorType.CPU);
                         SaveCards();

@@ -1,10 +1,8 @@
 using Assets.Core.Scripts.Ui.Components.Switchboxes;
 using Assets.Scripts.Lifecycle;
 using Assets.Scripts.Model;
-using Assets.Scripts.Scriptables.Actor;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Navigation;
-using Assets.Scripts.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Extensions;
@@ -53,6 +51,7 @@ namespace Assets.Scripts.UI
 
                 newObject.OnLevelSelected += (success) =>
                 {
+                    if (!success) return;
                     Singleton<LevelLoader>.Instance.LoadLevel(arena.Name, new GameplaySettings(GameplayType.None, data.SettingsDataManager.Value.PlayerSettings[LevelType.Arena]));
                 };
             }

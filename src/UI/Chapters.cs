@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Assets.Scripts.Lifecycle;
 using Assets.Scripts.Model;
 using Assets.Scripts.UI.Navigation;
-using Assets.Scripts.Scriptables.Actor;
 using Assets.Scripts.Sounds;
 using System.Collections.Generic;
 using System.Linq;

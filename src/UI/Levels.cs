@@ -36,6 +36,11 @@ namespace Assets.Scripts.UI
             }
 
             Rollback.OnSelected += onRollback;
+            Continue.OnSelected += () =>
+            {
+                Singleton<SoundManager>.Instance.UIButton();
+                Singleton<LevelLoader>.Instance.LoadLevel(campaign.ContinueLevel, new GameplaySettings(GameplayType.Campaign, Singleton<DataLayer>.Instance.SettingsDataManager.Value.PlayerSettings[LevelType.Race]));
+            };
 
             gameObject.SetActive(false);
         }
@@ -109,11 +114,6 @@ namespace Assets.Scripts.UI
         {
             string cont = campaign.ContinueLevel;
 
-            Continue.OnSelected += () =>
-            {
-                Singleton<SoundManager>.Instance.UIButton();
-                Singleton<LevelLoader>.Instance.LoadLevel(cont, new GameplaySettings(GameplayType.Campaign, Singleton<DataLayer>.Instance.SettingsDataManager.Value.PlayerSettings[LevelType.Race]));
-            };
             Continue.gameObject.SetActive(campaignChapter.Levels.Any(l => l.Name == cont));
         }
 

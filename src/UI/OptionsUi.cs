@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts;
 using Assets.Scripts.Model;
-using Assets.Scripts.Extensions;
 using Assets.Core.Extensions;
 using Assets.Scripts.UI.Navigation;
 using Assets.Scripts.Ads;

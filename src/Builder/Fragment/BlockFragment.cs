@@ -118,13 +118,13 @@ namespace Assets.Scripts.Builder.Fragment
             {
                 var colors = (Color[]) value;
 
-                return colors.JoinString(",", System.Extensions.colorToHex);
+                return colors.JoinString(",", System.Extensions.ColorExtensions.colorToHex);
             }
 
             public object Deserialize(string value, MapDeserializer deserializer)
             {
                 var colorStrings = value.Split(',');
-                return colorStrings.Select(System.Extensions.hexToColor).ToArray();
+                return colorStrings.Select(System.Extensions.ColorExtensions.hexToColor).ToArray();
             }
         }
 

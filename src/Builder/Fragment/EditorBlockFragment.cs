@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Core.ExternalLib;
 using Assets.Scripts.Builder.Attributes;
 using Assets.Scripts.Builder.Serialization;
 using Assets.Scripts.Model;
-using Assets.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Object = UnityEngine.Object;

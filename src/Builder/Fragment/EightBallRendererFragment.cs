@@ -1,7 +1,6 @@
 using Assets.Core.Extensions;
 using Assets.Scripts.Builder.Serialization;
 using Assets.Scripts.enemy.AI;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Builder.Fragment {

@@ -1,6 +1,5 @@
 using Assets.Scripts.Builder.Attributes;
 using Assets.Scripts.Entities.Procedural;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Builder.Fragment {

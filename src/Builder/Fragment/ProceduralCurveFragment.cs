@@ -1,8 +1,6 @@
 using Assets.Core;
-using Assets.Core.ExternalLib;
 using Assets.Scripts.Builder.Attributes;
 using Assets.Scripts.Entities.Procedural;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Builder.Fragment {

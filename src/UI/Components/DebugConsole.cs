@@ -3,7 +3,6 @@ using Assets.Scripts.Lifecycle;
 using Assets.Scripts.Logic;
 using Assets.Scripts.Model;
 using Assets.Scripts.Player;
-using Assets.Scripts.Serialization;
 using Assets.Scripts.debug;
 using Assets.Shared.Scripts;
 using System.Linq;

@@ -20,7 +20,7 @@ namespace Assets.Scripts.UI.Components {
             set { card.Text.text = value.ToString(); }
         }
 
-        public void LinkPlayer(Player player, GameEntity entity) {
+        public void LinkPlayer(Model.Player player, GameEntity entity) {
             card.LinkPlayer(entity, player.Color.hexToColor());
             card.Show(true);
         }

@@ -19,7 +19,7 @@ namespace Assets.Scripts.enemy.AI
 
     private void FixedUpdate()
     {
-      if (enemy && transform.position.Distance(transform.position) < Eyes.radius)
+      if (enemy && enemy.position.Distance(transform.position) < Eyes.radius)
       {
         // Attack enemy if enemy is close
         Eyes.radius = AgroRadius;

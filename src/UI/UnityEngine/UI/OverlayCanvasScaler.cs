@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-namespace Assets.Scripts.UI.UnityEngine.UI
+namespace UnityEngine.UI
 {
     [ExecuteInEditMode]
     [RequireComponent(typeof (Canvas))]

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Base.Scripts.input
+{
+    public class JoystickManager : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Builder.Serialization
+{
+    public enum RegisterStrategy
+    {
+        None,
+        WithSameIds,
+        WithDifferentIds
+    }
+}

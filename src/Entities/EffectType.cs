@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Entities
+{
+    public enum EffectType
+    {
+        Speed
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Logic
+{
+    public interface IGameplayManager
+    {
+        void StartRace();
+        void EndRace();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Logic
+{
+    public enum State
+    {
+        None,
+        Prepare,
+        Start,
+        Failed,
+        Win
+    }
+}

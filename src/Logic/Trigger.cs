@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Logic
+{
+    public enum Trigger
+    {
+        Prepare,
+        Start,
+        Fail,
+        Win
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Model
+{
+    public enum GameplayType
+    {
+        None,
+        Campaign,
+        Practice,
+        CustomRace
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Model
+{
+    public enum JoystickPosition
+    {
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Model
+{
+    public class Medal
+    {
+        public string Color = "0xFFFFFF";
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Model
+{
+    public enum MedalType
+    {
+        None,
+        Bronze,
+        Silver,
+        Gold
+    }
+}

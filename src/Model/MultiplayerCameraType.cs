@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Model
+{
+    public enum MultiplayerCameraType
+    {
+        Splitscreen,
+        Shared
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using Assets.Core.Extensions;
+using Assets.Core.Scripts.Util;
+using Assets.Scripts.Builder.Ui;
+using UnityEngine;
+
+namespace Assets.Scripts.UI
+{
+    public class BezierPointUi : MonoBehaviour
+    {
+        private BezierPoint point = new BezierPoint();
+
+        public event Action OnAdd = () => { };
+        public event Action OnDelete = () => { };
+        public event Action<BezierPoint> OnValueChanged = p => { };
+
+        public BezierPoint Value
+        {
+            get => new BezierPoint {
+                Position = point.Position,
+                Handle1 = point.Handle1,
+                Handle2 = point.Handle2,
+                HandleType = point.HandleType
+            };
+            set
+            {
+                point = value;
+                transform.DestroyChildren();
+                AddField("Position", point.Position, v => point.Position = v);
+                AddField("Handle 1", point.Handle1, v => point.Handle1 = v);
+                AddField("Handle 2", point.Handle2, v => point.Handle2 = v);
+                UiElements.AddField(transform, "Handle Type", point.HandleType.ToString(), text => {
+                    point.HandleType = (BezierPoint.HandleTypeEnum) UiElements.Parse(text, point.HandleType);
+                    OnValueChanged(Value);
+                });
+                UiElements.AddButton(transform, "Add", () => OnAdd());
+                UiElements.AddButton(transform, "Delete", () => OnDelete());
+            }
+        }
+
+        private void AddField(string name, Vector3 current, Action<Vector3> set)
+        {
+            UiElements.AddField(transform, name, UiElements.Format(current), text => {
+                set((Vector3) UiElements.Parse(text, current));
+                OnValueChanged(Value);
+            });
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.Scripts.Zone
+{
+    // Keeps the T components that are inside this object's trigger collider.
+    public abstract class Trigger<T> : MonoBehaviour where T : Component
+    {
+        protected readonly HashSet<T> occupants = new HashSet<T>();
+
+        protected virtual void OnTriggerEnter(Collider other)
+        {
+            var occupant = other.GetComponent<T>();
+            if (occupant != null)
+                occupants.Add(occupant);
+        }
+
+        protected virtual void OnTriggerExit(Collider other)
+        {
+            var occupant = other.GetComponent<T>();
+            if (occupant != null)
+                occupants.Remove(occupant);
+        }
+    }
+}

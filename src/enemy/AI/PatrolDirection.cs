@@ -1,0 +1,8 @@
+namespace Assets.Scripts.enemy.AI
+{
+    public enum PatrolDirection
+    {
+        Clockwise,
+        CounterClockwise
+    }
+}
