@@ -5,7 +5,6 @@ using Assets.Scripts.Player;
 using Assets.Scripts.Settings;
 using Assets.Scripts.Settings.UI;
 using Assets.Scripts.triggers.checkpoint;
-using Assets.Scripts.UI.TV;
 using Assets.Scripts.utils;
 using DG.Tweening;
 using Stateless;

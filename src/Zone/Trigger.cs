@@ -8,14 +8,14 @@ namespace Assets.Scripts.Zone
     {
         protected readonly HashSet<T> occupants = new HashSet<T>();
 
-        protected virtual void OnTriggerEnter(Collider other)
+        private void OnTriggerEnter(Collider other)
         {
             var occupant = other.GetComponent<T>();
             if (occupant != null)
                 occupants.Add(occupant);
         }
 
-        protected virtual void OnTriggerExit(Collider other)
+        private void OnTriggerExit(Collider other)
         {
             var occupant = other.GetComponent<T>();
             if (occupant != null)
