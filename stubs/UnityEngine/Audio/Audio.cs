@@ -115,9 +115,7 @@ namespace UnityEngine
     public sealed class AudioLowPassFilter : Behaviour
     {
         [SerializeField] private float m_CutoffFrequency = 5000f;
-        [SerializeField] private float m_LowpassResonanceQ = 1f;
         public float cutoffFrequency { get => m_CutoffFrequency; set => m_CutoffFrequency = value; }
-        public float lowpassResonanceQ { get => m_LowpassResonanceQ; set => m_LowpassResonanceQ = value; }
     }
 }
 
@@ -129,8 +127,6 @@ namespace UnityEngine.Audio
         private readonly List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
 
         public AudioMixer(string name) { this.name = name; }
-
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         // Host-facing: adds a group to this mixer.
         public AudioMixerGroup AddGroup(string name)
@@ -145,7 +141,6 @@ namespace UnityEngine.Audio
 
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => values.Remove(name);
     }
 
     public class AudioMixerGroup : Object

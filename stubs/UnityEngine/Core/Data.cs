@@ -75,7 +75,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static JObject prefs;
+        internal static JObject prefs;
         static string FilePath => Path.Combine(Application.persistentDataPath, "prefs.json");
         static JObject Prefs
         {

@@ -202,7 +202,7 @@ namespace UnityEngine
             for (int i = 0; i < behaviours.Count; i++)
             {
                 var b = behaviours[i];
-                if (Runs(b) && !b.started) { b.started = true; Call(b, "Start"); }
+                if (Runs(b) && !b.started && !Doomed(b)) { b.started = true; Call(b, "Start"); }
             }
             if (Time.timeScale > 0)
             {
@@ -228,6 +228,10 @@ namespace UnityEngine
         }
 
         static bool Runs(MonoBehaviour b) => b.live && !b.destroyed && !b.dying;
+
+        // Passed to Destroy before its first frame (e.g. a duplicate singleton in Awake): never starts, as in Unity.
+        static bool Doomed(MonoBehaviour b) =>
+            doomed.Exists(d => d.Value <= Time.time && (ReferenceEquals(d.Key, b) || d.Key is GameObject g && b.transform.IsChildOf(g.transform)));
 
         static void Phase(string name)
         {
@@ -299,6 +303,18 @@ namespace UnityEngine
                 if (FindMethod(inv.owner.GetType(), inv.method, 0).Item1 == null) Debug.LogError($"Trying to Invoke method: {inv.owner.GetType().Name}.{inv.method} couldn't be called.");
                 else Call(inv.owner, inv.method);
             }
+        }
+
+        public static void Reset()
+        {
+            foreach (var g in GameObject.AllLive.Where(g => g.tr.parentT == null)) DestroyNow(g);
+            GameObject.live.Clear();
+            behaviours.RemoveAll(b => !b.go.isAsset);
+            coroutines.Clear(); invokes.Clear(); doomed.Clear(); built.Clear();
+            SceneManager.pending.Clear();
+            PlayerPrefs.prefs = null;
+            Time.timeScale = 1;
+            Time.timeSinceLevelLoad = 0;
         }
 
         public static void Quit()

@@ -42,7 +42,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly List<KeyValuePair<string, Action>> registered = new List<KeyValuePair<string, Action>>();
         static readonly List<SceneData> loaded = new List<SceneData> { new SceneData("") { loaded = true } };
-        static readonly List<Action> pending = new List<Action>();
+        internal static readonly List<Action> pending = new List<Action>();
         internal static readonly SceneData dontDestroy = new SceneData("DontDestroyOnLoad") { loaded = true };
         static SceneData active = loaded[0], building;
 

@@ -6,8 +6,6 @@ namespace UnityEngine
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
@@ -16,17 +14,11 @@ namespace UnityEngine
         [SerializeField] private Camera m_Camera;
         [SerializeField] private float m_PlaneDistance = 100f;
         [SerializeField] private float m_ScaleFactor = 1f;
-        [SerializeField] private float m_ReferencePixelsPerUnit = 100f;
-        [SerializeField] private bool m_PixelPerfect;
-        [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private int m_SortingOrder;
 
         public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
         public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
         public float planeDistance { get => m_PlaneDistance; set => m_PlaneDistance = value; }
-        public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
-        public bool pixelPerfect { get => m_PixelPerfect; set => m_PixelPerfect = value; }
-        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
 
         public Canvas rootCanvas
@@ -59,8 +51,6 @@ namespace UnityEngine
                 if (transform is RectTransform rt) rt.sizeDelta = new Vector2(Screen.width / value, Screen.height / value);
             }
         }
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -68,12 +58,10 @@ namespace UnityEngine
         [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
 
         public float alpha { get => m_Alpha; set => m_Alpha = value; }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
-        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
     }
 
     public sealed class CanvasRenderer : Component
@@ -92,7 +80,6 @@ namespace UnityEngine
     {
         public Font() { }
         public Font(string name) { this.name = name; }
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname);
     }
 
     [Serializable]

@@ -7,7 +7,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     // Runtime listeners only; like Unity, they are not copied by Instantiate.
     [Serializable]
@@ -20,7 +19,6 @@ namespace UnityEngine.Events
         protected void Remove(Delegate call) => Calls.RemoveAll(c => c.Equals(call));
         protected Delegate[] Listeners() => Calls.ToArray();
         public void RemoveAllListeners() => Calls.Clear();
-        public int GetPersistentEventCount() => 0;
     }
 
     [Serializable]
@@ -45,13 +43,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Listeners()) c(arg0, arg1); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> c in Listeners()) c(arg0, arg1, arg2); }
     }
 }

@@ -5,17 +5,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public interface ILayoutElement
-    {
-        float minWidth { get; }
-        float preferredWidth { get; }
-        float flexibleWidth { get; }
-        float minHeight { get; }
-        float preferredHeight { get; }
-        float flexibleHeight { get; }
-        int layoutPriority { get; }
-    }
-
     public abstract class LayoutGroup : UIBehaviour
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
@@ -23,11 +12,6 @@ namespace UnityEngine.UI
 
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
         public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }
-        public RectTransform rectTransform => transform as RectTransform;
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -37,14 +21,12 @@ namespace UnityEngine.UI
         [SerializeField] protected bool m_ChildForceExpandHeight = true;
         [SerializeField] protected bool m_ChildControlWidth = true;
         [SerializeField] protected bool m_ChildControlHeight = true;
-        [SerializeField] protected bool m_ReverseArrangement;
 
         public float spacing { get => m_Spacing; set => m_Spacing = value; }
         public bool childForceExpandWidth { get => m_ChildForceExpandWidth; set => m_ChildForceExpandWidth = value; }
         public bool childForceExpandHeight { get => m_ChildForceExpandHeight; set => m_ChildForceExpandHeight = value; }
         public bool childControlWidth { get => m_ChildControlWidth; set => m_ChildControlWidth = value; }
         public bool childControlHeight { get => m_ChildControlHeight; set => m_ChildControlHeight = value; }
-        public bool reverseArrangement { get => m_ReverseArrangement; set => m_ReverseArrangement = value; }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -71,12 +53,11 @@ namespace UnityEngine.UI
         public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Math.Max(1, value); }
     }
 
-    public class LayoutElement : UIBehaviour, ILayoutElement
+    public class LayoutElement : UIBehaviour
     {
         [SerializeField] private bool m_IgnoreLayout;
         [SerializeField] private float m_MinWidth = -1f, m_MinHeight = -1f, m_PreferredWidth = -1f, m_PreferredHeight = -1f;
         [SerializeField] private float m_FlexibleWidth = -1f, m_FlexibleHeight = -1f;
-        [SerializeField] private int m_LayoutPriority = 1;
 
         public bool ignoreLayout { get => m_IgnoreLayout; set => m_IgnoreLayout = value; }
         public float minWidth { get => m_MinWidth; set => m_MinWidth = value; }
@@ -85,7 +66,6 @@ namespace UnityEngine.UI
         public float preferredHeight { get => m_PreferredHeight; set => m_PreferredHeight = value; }
         public float flexibleWidth { get => m_FlexibleWidth; set => m_FlexibleWidth = value; }
         public float flexibleHeight { get => m_FlexibleHeight; set => m_FlexibleHeight = value; }
-        public int layoutPriority { get => m_LayoutPriority; set => m_LayoutPriority = value; }
     }
 
     public class ContentSizeFitter : UIBehaviour
@@ -109,8 +89,6 @@ namespace UnityEngine.UI
         public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
     }
 
-    public class RectMask2D : UIBehaviour { }
-
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
@@ -118,14 +96,12 @@ namespace UnityEngine.UI
         public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
 
         [SerializeField] protected ScaleMode m_UiScaleMode;
-        [SerializeField] protected float m_ReferencePixelsPerUnit = 100f;
         [SerializeField] protected float m_ScaleFactor = 1f;
         [SerializeField] protected Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
         [SerializeField] protected ScreenMatchMode m_ScreenMatchMode;
         [SerializeField] protected float m_MatchWidthOrHeight;
 
         public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
-        public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
         public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = Math.Max(0.01f, value); }
         public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
         public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
@@ -151,10 +127,5 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : BaseRaycaster
-    {
-        public enum BlockingObjects { None, TwoD, ThreeD, All }
-        public bool ignoreReversedGraphics = true;
-        public BlockingObjects blockingObjects = BlockingObjects.None;
-    }
+    public class GraphicRaycaster : BaseRaycaster { }
 }
