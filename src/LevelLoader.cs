@@ -28,6 +28,7 @@ namespace Assets.Scripts
                 var dataLayer = Singleton<DataLayer>.Instance;
                 dataLayer.OnProgress += loadingAnimation.UpdateInfo;
                 dataLayer.OnCompelte += LoadMenu;
+                loadingAnimation.Show(false);
             }
         }
 

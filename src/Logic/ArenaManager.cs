@@ -50,6 +50,8 @@ namespace Assets.Scripts.Logic
             cam.GetComponent<Follow>().Following = transform;
 
             var players = GameManager.CurrectGameplaySettings.Players;
+            var arenaUi = FindObjectOfType<UI.ArenaUI>();
+            if (arenaUi) OnScoreChanged += arenaUi.ScoreChanged;
             platformSpots = new GameObject[players.Length * 2];
 
             for (var i = 0; i < players.Length; i++)

@@ -134,7 +134,7 @@ namespace Assets.Scripts.UI
                     if (!success) return;
                     Singleton<LevelLoader>.Instance.LoadLevel(currentId,
                         new GameplaySettings(
-                            campaign.IsCampaign(currentId) ? GameplayType.Campaign : GameplayType.CustomRace,
+                            campaign.IsCampaign(currentId) ? GameplayType.Campaign : GameplayType.Practice,
                                 Singleton<DataLayer>.Instance.SettingsDataManager.Value.PlayerSettings[LevelType.Race]));
                 };
                 levelCards[currentId] = card;
