@@ -82,7 +82,7 @@ namespace UnityEngine
                 bool all = t.Assembly == Stubs;
                 foreach (var f in t.GetFields(Fields))
                 {
-                    if (!all && (f.IsInitOnly || !(f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), false)))) continue;
+                    if (!all && (f.IsInitOnly || !(f.IsPublic && !f.IsDefined(typeof(System.NonSerializedAttribute), false) || f.IsDefined(typeof(SerializeField), false)))) continue;
                     if (Copy(f.FieldType, f.GetValue(from), map, all, depth, out var v)) f.SetValue(to, v);
                 }
             }
