@@ -1,3 +1,4 @@
+// The game's ad switch. The ad service itself is not rebuilt here (stand-in): no ad is ever shown.
 using UnityEngine;
 
 namespace Assets.Scripts.Ads
