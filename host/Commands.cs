@@ -22,7 +22,6 @@ namespace Host
     {
         static bool ready;
 
-        // Registers the prefabs and the scenes (once).
         public static void Setup()
         {
             if (ready) return;
@@ -31,7 +30,6 @@ namespace Host
             Scenes.Register();
         }
 
-        // Loads the first scene.
         public static void Start() => SceneManager.LoadScene(Scenes.First);
 
         // Runs one command; false once the player quits.

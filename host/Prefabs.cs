@@ -43,7 +43,6 @@ namespace Host
         public static PlayerSwitchboxItem PlayerItem;
         public static Follow FollowCamera;
         public static Ball Ball;
-        public static GameObject Platform, Line;
         public static LevelLifecycle Race, CustomRace, Practice, Arena, Menu;
 
         public static void Build()
@@ -148,11 +147,11 @@ namespace Host
             ball.Add("Assets.Scripts.Sounds.FallingSound").Set("audioSource", ball.AddComponent<AudioSource>()).Set("SpeedThreshold", 10f);
             ball.AddComponent<CheckIfBallIsStruggling>().Set("ball", Ball).Set("strugglingAnimation", struggling).Set("ballVerticalOffset", 1f);
 
-            Platform = Go("Platform");
-            var block = Go("Block", Platform.transform);
+            var platformPrefab = Go("Platform");
+            var block = Go("Block", platformPrefab.transform);
             block.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Platform" };
             block.AddComponent<MeshRenderer>().sharedMaterials = new[] { Material("Floor"), Material("Medium") };
-            var platform = Go("Platform Top", Platform.transform).AddComponent<Platform>();
+            var platform = Go("Platform Top", platformPrefab.transform).AddComponent<Platform>();
             platform.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             platform.Block = block.transform;
             platform.DescentTime = 1;
@@ -161,7 +160,7 @@ namespace Host
             var spawn = Go("Spawn", platform.transform);
             spawn.AddComponent<BoxCollider>().size = new Vector3(2, 1, 2);
             spawn.AddComponent<Checkpoint>();
-            Platform.AddComponent<RendererFragment>();
+            platformPrefab.AddComponent<RendererFragment>();
 
             Race = Lifecycle("Race", go => Racing(go), typeof(CampaignLevelStrategy));
             CustomRace = Lifecycle("Custom Race", go => Racing(go), typeof(CustomCampaignStrategy));
@@ -171,7 +170,7 @@ namespace Host
             {
                 var arena = go.AddComponent<ArenaManager>().Set("cameraPrefab", FollowCamera);
                 arena.BallInstance = Ball;
-                arena.PlatformInstance = Platform;
+                arena.PlatformInstance = platformPrefab;
             }, typeof(SandboxLevelStrategy));
         }
 
@@ -218,9 +217,9 @@ namespace Host
 
         static void BuildBlocks()
         {
-            Line = Go("Line");
-            Line.AddComponent<MeshFilter>();
-            Line.AddComponent<MeshRenderer>().sharedMaterial = Material("Line");
+            var line = Go("Line");
+            line.AddComponent<MeshFilter>();
+            line.AddComponent<MeshRenderer>().sharedMaterial = Material("Line");
 
             var floor = Block("Floor", "Basic", All);
             var box = floor.AddComponent<BoxCollider>();
@@ -273,7 +272,7 @@ namespace Host
             eyes.isTrigger = true;
             var patrol = enemy.AddComponent<PatrolAi>().Set("center", eightBall.transform).Set("Eyes", eyes).Set("PatrolSpeedMultiplier", 0.5f);
             var eightFragment = eightBall.AddComponent<EightBallFragment>().Set("target", patrol);
-            eightBall.AddComponent<EightBallRendererFragment>().Set("eightBallFragment", eightFragment).Set("patroAi", patrol).Set("renderPrefab", Line);
+            eightBall.AddComponent<EightBallRendererFragment>().Set("eightBallFragment", eightFragment).Set("patroAi", patrol).Set("renderPrefab", line);
             Finish(eightBall);
 
             var speedUp = Block("SpeedUp", "Zones", All, null, true, "Light");

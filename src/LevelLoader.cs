@@ -13,7 +13,6 @@ namespace Assets.Scripts
         public const string EditorScene = "Editor";
         public const string SettingsScene = "Settings";
         public const string DebugConsoleScene = "Debug Console";
-        public const string CalibrationScene = "Calibration";
         public const string MenuLevel = "Sandbox";
 
         public static string LoadedLevel;

@@ -22,7 +22,7 @@ namespace Assets.Scripts.Settings
         private static void Apply(bool enabled)
         {
             var sounds = Object.FindObjectOfType<SoundManager>();
-            if (sounds && sounds.AmbientGroup != null)
+            if (sounds)
                 sounds.AmbientGroup.audioMixer.SetFloat("Ambient Volume", utils.Utils.valueToDb(enabled ? 1f : 0f));
         }
     }

@@ -11,7 +11,7 @@ namespace Assets.Scripts.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            SoundManager.Instance?.UIButton();
+            SoundManager.Instance.UIButton();
             OnSelected?.Invoke();
         }
     }

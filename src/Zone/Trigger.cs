@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Zone
 {
-    // Keeps the T components that are inside this object's trigger collider.
     public abstract class Trigger<T> : MonoBehaviour where T : Component
     {
         protected readonly HashSet<T> occupants = new HashSet<T>();

@@ -22,13 +22,11 @@ namespace Assets.Scripts.utils
             return (float) Math.Max(-80.0, 20.0 * Math.Log10(linear));
         }
 
-        // Where value lies between min and max, clamped to 0..1.
         public static float RangePercent(float value, float min, float max)
         {
             return Mathf.Clamp01((value - min) / (max - min));
         }
 
-        // Plays the clip once at the position through the mixer group, on a temporary object.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume, AudioMixerGroup group)
         {
             var gameObject = new GameObject("One shot audio");

@@ -13,25 +13,22 @@ namespace DG.Tweening.Core
         readonly Func<T> getter;
         readonly Action<T> setter;
         readonly Func<T, T, float, T> lerp;
-        readonly Func<T, T, T> add;
         T startValue, endValue;
 
-        internal TweenerCore(Func<T> getter, Action<T> setter, T endValue, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add = null)
+        internal TweenerCore(Func<T> getter, Action<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             this.getter = getter;
             this.setter = setter;
             this.endValue = endValue;
             this.duration = Math.Max(0, duration);
             this.lerp = lerp;
-            this.add = add;
         }
 
         internal override void Startup()
         {
             if (Gone()) return;
             try { startValue = getter(); }
-            catch (Exception e) { Fail(e); return; }
-            if (relative && add != null) endValue = add(startValue, endValue);
+            catch (Exception e) { Fail(e); }
         }
 
         internal override void Set(float eased)
@@ -70,13 +67,10 @@ namespace DG.Tweening.Core.Easing
     {
         public static float Evaluate(Ease ease, float time)
         {
-            double t = time, c1 = 1.70158, c2 = c1 * 1.525, c3 = c1 + 1;
+            double t = time, c1 = 1.70158, c3 = c1 + 1;
             switch (ease)
             {
                 case Ease.Linear: return time;
-                case Ease.InSine: return (float)(1 - Math.Cos(t * Math.PI / 2));
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return (float)(-(Math.Cos(Math.PI * t) - 1) / 2);
                 case Ease.InQuad: return Power(t, 2, 0);
                 case Ease.OutQuad: case Ease.Unset: return Power(t, 2, 1);
                 case Ease.InOutQuad: return Power(t, 2, 2);
@@ -84,36 +78,13 @@ namespace DG.Tweening.Core.Easing
                 case Ease.OutCubic: return Power(t, 3, 1);
                 case Ease.InOutCubic: return Power(t, 3, 2);
                 case Ease.InQuart: return Power(t, 4, 0);
-                case Ease.OutQuart: return Power(t, 4, 1);
-                case Ease.InOutQuart: return Power(t, 4, 2);
-                case Ease.InQuint: return Power(t, 5, 0);
-                case Ease.OutQuint: return Power(t, 5, 1);
-                case Ease.InOutQuint: return Power(t, 5, 2);
                 case Ease.InExpo: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * t - 10);
                 case Ease.OutExpo: return t >= 1 ? 1 : (float)(1 - Math.Pow(2, -10 * t));
                 case Ease.InOutExpo:
                     return t <= 0 ? 0 : t >= 1 ? 1 : (float)(t < 0.5 ? Math.Pow(2, 20 * t - 10) / 2 : (2 - Math.Pow(2, -20 * t + 10)) / 2);
-                case Ease.InCirc: return (float)(1 - Math.Sqrt(1 - t * t));
-                case Ease.OutCirc: return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
-                case Ease.InOutCirc:
-                    return (float)(t < 0.5 ? (1 - Math.Sqrt(1 - 4 * t * t)) / 2 : (Math.Sqrt(1 - Math.Pow(-2 * t + 2, 2)) + 1) / 2);
-                case Ease.InBack: return (float)(c3 * t * t * t - c1 * t * t);
                 case Ease.OutBack: return (float)(1 + c3 * Math.Pow(t - 1, 3) + c1 * Math.Pow(t - 1, 2));
-                case Ease.InOutBack:
-                    return (float)(t < 0.5
-                        ? Math.Pow(2 * t, 2) * ((c2 + 1) * 2 * t - c2) / 2
-                        : (Math.Pow(2 * t - 2, 2) * ((c2 + 1) * (t * 2 - 2) + c2) + 2) / 2);
-                case Ease.InElastic:
-                    return t <= 0 ? 0 : t >= 1 ? 1 : (float)(-Math.Pow(2, 10 * t - 10) * Math.Sin((t * 10 - 10.75) * 2 * Math.PI / 3));
                 case Ease.OutElastic:
                     return t <= 0 ? 0 : t >= 1 ? 1 : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * 2 * Math.PI / 3) + 1);
-                case Ease.InOutElastic:
-                    return t <= 0 ? 0 : t >= 1 ? 1 : (float)(t < 0.5
-                        ? -(Math.Pow(2, 20 * t - 10) * Math.Sin((20 * t - 11.125) * 2 * Math.PI / 4.5)) / 2
-                        : Math.Pow(2, -20 * t + 10) * Math.Sin((20 * t - 11.125) * 2 * Math.PI / 4.5) / 2 + 1);
-                case Ease.InBounce: return 1 - Bounce(1 - t);
-                case Ease.OutBounce: return Bounce(t);
-                case Ease.InOutBounce: return t < 0.5 ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
                 default: return time;
             }
         }
@@ -123,16 +94,6 @@ namespace DG.Tweening.Core.Easing
             if (kind == 0) return (float)Math.Pow(t, p);
             if (kind == 1) return (float)(1 - Math.Pow(1 - t, p));
             return (float)(t < 0.5 ? Math.Pow(2, p - 1) * Math.Pow(t, p) : 1 - Math.Pow(-2 * t + 2, p) / 2);
-        }
-
-        static float Bounce(double t)
-        {
-            const double n = 7.5625, d = 2.75;
-            if (t < 1 / d) return (float)(n * t * t);
-            if (t < 2 / d) { t -= 1.5 / d; return (float)(n * t * t + 0.75); }
-            if (t < 2.5 / d) { t -= 2.25 / d; return (float)(n * t * t + 0.9375); }
-            t -= 2.625 / d;
-            return (float)(n * t * t + 0.984375);
         }
     }
 }

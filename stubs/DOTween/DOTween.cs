@@ -8,16 +8,13 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { WorldAxisAdd }
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
+        Unset, Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, InExpo, OutExpo, InOutExpo, OutElastic, OutBack
     }
 
     public static class DOTween
@@ -27,13 +24,13 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Register(new TweenerCore<float>(() => getter(), v => setter(v), endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => a + b));
+            return Register(new TweenerCore<float>(() => getter(), v => setter(v), endValue, duration, (a, b, t) => a + (b - a) * t));
         }
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return Register(new TweenerCore<int>(() => getter(), v => setter(v), endValue, duration,
-                (a, b, t) => (int)System.Math.Round(a + (b - a) * (double)t), (a, b) => a + b));
+                (a, b, t) => (int)System.Math.Round(a + (b - a) * (double)t)));
         }
 
         public static Sequence Sequence()

@@ -65,19 +65,11 @@ namespace DG.Tweening
             return Make(target, () => target.localScale, v => target.localScale = v, endValue, duration, V3);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
-            {
-                Quaternion start = Quaternion.identity;
-                return Float(target, () => { start = target.rotation; return 0f; },
-                    v => target.rotation = mode == RotateMode.WorldAxisAdd
-                        ? Quaternion.Euler(endValue * v) * start
-                        : start * Quaternion.Euler(endValue * v), 1, duration);
-            }
-            if (mode == RotateMode.FastBeyond360)
-                return Make(target, () => target.eulerAngles, v => target.rotation = Quaternion.Euler(v), endValue, duration, V3);
-            return target.DORotateQuaternion(Quaternion.Euler(endValue), duration);
+            Quaternion start = Quaternion.identity;
+            return Float(target, () => { start = target.rotation; return 0f; },
+                v => target.rotation = Quaternion.Euler(endValue * v) * start, 1, duration);
         }
 
         public static Tweener DORotateQuaternion(this Transform target, Quaternion endValue, float duration)

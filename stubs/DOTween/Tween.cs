@@ -8,26 +8,20 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        internal bool active = true, playing = true, backwards, started, complete, autoKill = true, independentUpdate, relative;
+        internal bool active = true, playing = true, backwards, started, complete, autoKill = true, independentUpdate;
         internal float delay, delayDone, duration, full;
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal object target, id;
+        internal object target;
         internal Sequence parent;
-        internal TweenCallback onStart, onUpdate, onComplete, onStepComplete, onRewind, onKill;
+        internal TweenCallback onStart, onUpdate, onComplete, onStepComplete, onRewind;
 
-        public float fullPosition { get { return full; } set { Goto(value, IsPlaying()); } }
-
-        public bool IsActive() { return active; }
         public bool IsPlaying() { return active && playing; }
         public float Duration(bool includeLoops = true) { return !includeLoops ? duration : loops < 0 ? float.PositiveInfinity : duration * loops; }
-        public float Elapsed(bool includeLoops = true) { return includeLoops ? full : full - LoopIndex(full) * duration; }
 
         public void PlayForward() { if (active) { backwards = false; playing = true; } }
         public void PlayBackwards() { if (active) { backwards = true; playing = true; } }
-        public void Restart() { if (!active) return; delayDone = 0; backwards = false; MoveTo(0); if (active) playing = true; }
-        public void Rewind() { if (!active) return; delayDone = 0; MoveTo(0); playing = false; }
         public void Complete() { if (!active || loops < 0) return; MoveTo(Duration()); playing = false; }
         public void Goto(float to, bool andPlay = false) { if (!active) return; MoveTo(to); if (active) playing = andPlay; }
 
@@ -38,7 +32,6 @@ namespace DG.Tweening
             if (!active) return;
             active = playing = false;
             OnKilled();
-            onKill?.Invoke();
         }
 
         internal virtual void OnKilled() { }
@@ -103,14 +96,13 @@ namespace DG.Tweening
         {
             float t = duration > 0 ? pos / duration : 1;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;
-            float e = EaseManager.Evaluate(ease, t);
-            Set(loopType == LoopType.Incremental ? e + loop : e);
+            Set(EaseManager.Evaluate(ease, t));
         }
     }
 
     public sealed class Sequence : Tween
     {
-        class Item { public float at; public Tween tween; public TweenCallback callback; }
+        class Item { public float at; public Tween tween; }
 
         readonly List<Item> items = new List<Item>();
         float inner, lastStart;
@@ -118,23 +110,7 @@ namespace DG.Tweening
         internal Sequence() { ease = Ease.Linear; }
 
         public Sequence Append(Tween t) { return Insert(duration, t); }
-        public Sequence Join(Tween t) { return Insert(lastStart, t); }
         public Sequence AppendInterval(float interval) { duration += interval; return this; }
-        public Sequence AppendCallback(TweenCallback callback) { return InsertCallback(duration, callback); }
-
-        public Sequence PrependInterval(float interval)
-        {
-            foreach (var i in items) i.at += interval;
-            duration += interval;
-            return this;
-        }
-
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            items.Add(new Item { at = atPosition, callback = callback });
-            duration = Math.Max(duration, atPosition);
-            return this;
-        }
 
         public Sequence Insert(float atPosition, Tween t)
         {
@@ -152,8 +128,7 @@ namespace DG.Tweening
 
         internal override void OnKilled()
         {
-            foreach (var i in items)
-                if (i.tween != null) i.tween.active = i.tween.playing = false;
+            foreach (var i in items) i.tween.active = i.tween.playing = false;
         }
 
         internal override void Apply(float pos, int loop)
@@ -166,11 +141,7 @@ namespace DG.Tweening
             foreach (var i in order.ToList())
             {
                 if (!active) return;
-                if (i.callback != null)
-                {
-                    if (p > from && (i.at > from || (i.at == 0 && from == 0)) && i.at <= p) i.callback();
-                }
-                else if (i.tween.active && i.at <= Math.Max(p, from) && i.at + i.tween.Duration() >= Math.Min(p, from))
+                if (i.tween.active && i.at <= Math.Max(p, from) && i.at + i.tween.Duration() >= Math.Min(p, from))
                     i.tween.MoveTo(p - i.at);
             }
         }
@@ -184,20 +155,16 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween { if (t.active) t.playing = true; return t; }
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
     }
 }

@@ -27,20 +27,16 @@ namespace RTEditor
         bool OnCanBeSelected(ObjectSelectEventArgs selectEventArgs);
         void OnSelected(ObjectSelectEventArgs selectEventArgs);
         void OnDeselected(ObjectDeselectEventArgs deselectEventArgs);
-        void OnAlteredByTransformGizmo(Gizmo gizmo);
-        void OnAlteredByVolumeGizmo(VolumeScaleGizmo gizmo);
     }
 
     public class ObjectSelectEventArgs : EventArgs
     {
-        public GameObject GameObject { get; }
-        public ObjectSelectEventArgs(GameObject gameObject) { GameObject = gameObject; }
+        public ObjectSelectEventArgs(GameObject gameObject) { }
     }
 
     public class ObjectDeselectEventArgs : EventArgs
     {
-        public GameObject GameObject { get; }
-        public ObjectDeselectEventArgs(GameObject gameObject) { GameObject = gameObject; }
+        public ObjectDeselectEventArgs(GameObject gameObject) { }
     }
 
     public class EditorObjectSelection : MonoSingletonBase<EditorObjectSelection>
@@ -163,8 +159,5 @@ namespace RTEditor
 
 namespace RTEditor.UI.MenuBarPopups
 {
-    internal class MenuBarPopup : UnityEngine.MonoBehaviour
-    {
-        public bool IsOpen { get; set; }
-    }
+    internal class MenuBarPopup : UnityEngine.MonoBehaviour { }
 }

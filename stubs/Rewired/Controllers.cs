@@ -7,38 +7,28 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2, Custom = 20 }
+    public enum ControllerType { Keyboard = 0, Joystick = 2, Custom = 20 }
     public enum ControllerElementType { Axis = 0, Button = 1 }
-    public enum AxisRange { Full = 0, Positive = 1, Negative = 2 }
+    public enum AxisRange { Full = 0, Positive = 1 }
     public enum Pole { Positive = 0, Negative = 1 }
 
-    [Flags]
-    public enum ModifierKeyFlags { None = 0, Control = 1, Alt = 2, Shift = 4, Command = 8 }
+    public enum ModifierKeyFlags { }
 
     public struct ControllerPollingInfo
     {
         public bool success;
-        public ControllerType controllerType;
-        public int controllerId;
         public ControllerElementType elementType;
         public int elementIdentifierId;
-        public string elementIdentifierName;
         public KeyCode keyboardKey;
     }
 
-    public class ControllerStatusChangedEventArgs : EventArgs
-    {
-        public string controllerName;
-        public int controllerId;
-        public ControllerType controllerType;
-    }
+    public class ControllerStatusChangedEventArgs : EventArgs { }
 
     public abstract class Controller
     {
         public string name { get; }
         public ControllerType type { get; }
         public int id { get; }
-        public bool enabled { get; set; } = true;
 
         protected Controller(string name, ControllerType type, int id)
         {
@@ -49,11 +39,10 @@ namespace Rewired
 
         public virtual ControllerPollingInfo PollForFirstElementDown()
         {
-            return new ControllerPollingInfo { controllerType = type, controllerId = id };
+            return new ControllerPollingInfo();
         }
 
         internal abstract float Value(ActionElementMap element);
-        internal virtual bool Down(ActionElementMap element) { return false; }
         internal abstract string ElementName(ControllerElementType elementType, int elementId, KeyCode key);
         internal abstract List<ActionElementMap> DefaultMap();
 
@@ -79,7 +68,6 @@ namespace Rewired
                 info.success = true;
                 info.elementType = ControllerElementType.Button;
                 info.elementIdentifierId = (int)k;
-                info.elementIdentifierName = k.ToString();
                 info.keyboardKey = k;
                 break;
             }
@@ -87,7 +75,6 @@ namespace Rewired
         }
 
         internal override float Value(ActionElementMap e) { return Input.GetKey(e.keyCode) ? 1 : 0; }
-        internal override bool Down(ActionElementMap e) { return Input.GetKeyDown(e.keyCode); }
         internal override string ElementName(ControllerElementType t, int elementId, KeyCode key) { return key.ToString(); }
 
         internal override List<ActionElementMap> DefaultMap()
@@ -109,19 +96,10 @@ namespace Rewired
     public class CustomController : Controller
     {
         static readonly string[] axisNames = { "Horizontal", "Vertical" };
-        readonly float[] axes = new float[axisNames.Length];
 
         internal CustomController(string name, int id) : base(name, ControllerType.Custom, id) { }
 
-        public int axisCount { get { return axes.Length; } }
-        public float GetAxis(int index) { return axes[index]; }
-        public void SetAxisValue(int index, float value) { axes[index] = value; }
-        public void SetAxisValue(string name, float value) { axes[Array.IndexOf(axisNames, name)] = value; }
-
-        internal override float Value(ActionElementMap e)
-        {
-            return e.elementIdentifierId >= 0 && e.elementIdentifierId < axes.Length ? axes[e.elementIdentifierId] : 0;
-        }
+        internal override float Value(ActionElementMap e) { return 0; }
 
         internal override string ElementName(ControllerElementType t, int elementId, KeyCode key)
         {
@@ -172,7 +150,6 @@ namespace Rewired
 
     public struct ElementAssignment
     {
-        public ControllerType type;
         public ControllerElementType elementType;
         public int elementIdentifierId;
         public AxisRange axisRange;
@@ -186,7 +163,6 @@ namespace Rewired
         public ElementAssignment(ControllerType type, ControllerElementType elementType, int elementIdentifierId, AxisRange axisRange,
             KeyCode keyboardKey, ModifierKeyFlags modifierKeyFlags, int actionId, Pole axisContribution, bool invert, int elementMapId)
         {
-            this.type = type;
             this.elementType = elementType;
             this.elementIdentifierId = elementIdentifierId;
             this.axisRange = axisRange;
@@ -210,12 +186,7 @@ namespace Rewired
             this.elements = elements ?? controller.DefaultMap();
         }
 
-        public ControllerType controllerType { get { return controller.type; } }
-        public int controllerId { get { return controller.id; } }
-        public bool enabled { get; set; } = true;
         public IEnumerable<ActionElementMap> AllMaps { get { return elements; } }
-        public IEnumerable<ActionElementMap> ButtonMaps { get { return elements.Where(e => e.elementType == ControllerElementType.Button); } }
-        public IEnumerable<ActionElementMap> AxisMaps { get { return elements.Where(e => e.elementType == ControllerElementType.Axis); } }
 
         public bool ReplaceElementMap(ElementAssignment a)
         {

@@ -13,7 +13,6 @@ namespace Rewired
 
         internal static int ActionId(string name) { return Array.IndexOf(actions, name); }
 
-        public static bool isReady { get { return true; } }
         public static ControllerHelper controllers { get; } = new ControllerHelper();
         public static PlayerHelper players { get; } = new PlayerHelper(controllers.Keyboard);
         public static UserDataStore userDataStore { get; } = new UserDataStore();
@@ -27,14 +26,11 @@ namespace Rewired
 
             internal PlayerHelper(Keyboard keyboard)
             {
-                for (int i = 0; i < 4; i++) all.Add(new Player(i, "P" + (i + 1)));
+                for (int i = 0; i < 4; i++) all.Add(new Player("P" + (i + 1)));
                 all[0].controllers.AddController(keyboard, false);
             }
 
             public IList<Player> AllPlayers { get { return all; } }
-            public IList<Player> Players { get { return all; } }
-            public int playerCount { get { return all.Count; } }
-            public Player GetPlayer(int playerId) { return all.FirstOrDefault(p => p.id == playerId); }
             public Player GetPlayer(string name) { return all.FirstOrDefault(p => p.name == name); }
         }
 
@@ -47,8 +43,6 @@ namespace Rewired
 
             public Keyboard Keyboard { get; }
             public IEnumerable<Controller> Controllers { get { return all; } }
-            public IEnumerable<Joystick> Joysticks { get { return all.OfType<Joystick>(); } }
-            public int joystickCount { get { return Joysticks.Count(); } }
             public IEnumerable<CustomController> CustomControllers { get { return all.OfType<CustomController>(); } }
 
             public CustomController CreateCustomController(int sourceId)
@@ -68,21 +62,16 @@ namespace Rewired
 
     public class Player
     {
-        public int id { get; }
         public string name { get; }
         public ControllerHelper controllers { get; }
 
-        internal Player(int id, string name)
+        internal Player(string name)
         {
-            this.id = id;
             this.name = name;
             controllers = new ControllerHelper(this);
         }
 
         public float GetAxis(string actionName) { return GetAxis(ReInput.ActionId(actionName)); }
-        public Vector2 GetAxis2D(string xAction, string yAction) { return new Vector2(GetAxis(xAction), GetAxis(yAction)); }
-        public bool GetButton(string actionName) { return GetAxis(actionName) != 0; }
-        public bool GetButtonDown(string actionName) { return GetButtonDown(ReInput.ActionId(actionName)); }
 
         public float GetAxis(int actionId)
         {
@@ -103,11 +92,6 @@ namespace Rewired
             return best;
         }
 
-        public bool GetButtonDown(int actionId)
-        {
-            return controllers.Active().Any(c => controllers.Map(c).elements.Any(e => e.actionId == actionId && c.Down(e)));
-        }
-
         public sealed class ControllerHelper
         {
             readonly Player player;
@@ -121,8 +105,6 @@ namespace Rewired
             }
 
             public MapHelper maps { get; }
-            public IEnumerable<Controller> Controllers { get { return list; } }
-            public bool hasKeyboard { get { return list.Any(c => c.type == ControllerType.Keyboard); } }
 
             public void ClearAllControllers() { list.Clear(); }
             public void RemoveController(Controller controller) { list.Remove(controller); }
@@ -145,7 +127,7 @@ namespace Rewired
                 return list.FirstOrDefault(c => c.type == controllerType && c.id == controllerId);
             }
 
-            internal IEnumerable<Controller> Active() { return list.Where(c => c.enabled && Map(c).enabled).ToList(); }
+            internal IEnumerable<Controller> Active() { return list.ToList(); }
 
             internal static string Key(Player p, ControllerType type, int id) { return p.name + "|" + (int)type + "|" + id; }
 
@@ -168,11 +150,6 @@ namespace Rewired
                 public IList<ControllerMap> GetMaps(Controller controller)
                 {
                     return controller != null && owner.list.Contains(controller) ? new List<ControllerMap> { owner.Map(controller) } : new List<ControllerMap>();
-                }
-
-                public IList<ControllerMap> GetMaps(ControllerType controllerType, int controllerId)
-                {
-                    return GetMaps(owner.GetController(controllerType, controllerId));
                 }
             }
         }

@@ -4,14 +4,5 @@ using System;
 namespace TypeReferences
 {
     [Serializable]
-    internal sealed class ClassTypeReference
-    {
-        public string ClassRef;
-
-        public Type Type
-        {
-            get { return string.IsNullOrEmpty(ClassRef) ? null : Type.GetType(ClassRef); }
-            set { ClassRef = value == null ? "" : value.AssemblyQualifiedName; }
-        }
-    }
+    internal sealed class ClassTypeReference { }
 }

@@ -6,15 +6,13 @@ namespace UnityEngine.UI.Extensions
     public class UILineRenderer : UIPrimitiveBase
     {
         [SerializeField] private Vector2[] m_points = new Vector2[0];
-        [SerializeField] private float lineThickness = 2f;
 
-        public Vector2[] Points { get => m_points; set { m_points = value ?? new Vector2[0]; SetVerticesDirty(); } }
-        public float LineThickness { get => lineThickness; set { lineThickness = value; SetVerticesDirty(); } }
+        public Vector2[] Points { get => m_points; set { m_points = value ?? new Vector2[0]; } }
     }
 
     public class UICircle : UIPrimitiveBase
     {
         [SerializeField] private int m_Segments = 360;
-        public int Segments { get => m_Segments; set { m_Segments = value; SetVerticesDirty(); } }
+        public int Segments { get => m_Segments; set { m_Segments = value; } }
     }
 }

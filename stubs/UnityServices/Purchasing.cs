@@ -1,18 +1,14 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), a billing stand-in that answers unpaid: the store initializes,
-// every purchase fails with PaymentDeclined and no product has a receipt.
+// every purchase fails with PaymentDeclined.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     public interface IExtensionProvider { }
     public interface IPurchasingModule { }
@@ -25,31 +21,17 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
         void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }
 
     public class Product
     {
-        public Product(string id, ProductType type, string receipt = null)
-        {
-            this.id = id;
-            this.type = type;
-            this.receipt = receipt;
-        }
+        public Product(string id) { this.id = id; }
 
         public string id { get; }
-        public ProductType type { get; }
-        public string receipt { get; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
-    public class PurchaseEventArgs
-    {
-        public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
-        public Product purchasedProduct { get; }
-    }
+    public class PurchaseEventArgs { }
 
     public class StandardPurchasingModule : IPurchasingModule
     {
@@ -64,7 +46,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product(id, type));
+            products.Add(new Product(id));
             return this;
         }
     }

@@ -10,26 +10,22 @@ namespace Assets.Scripts.Builder.Ui
     {
         private static readonly Dictionary<string, Texture2D> previews = new Dictionary<string, Texture2D>();
 
-        public string PrefabId { get; private set; }
-
         public static void ClearCache()
         {
             previews.Clear();
         }
 
-        public static PrefabCard Create(Transform parent, Block placeholder)
+        public static void Create(Transform parent, Block placeholder)
         {
             var id = placeholder.ID;
             var button = UiElements.AddButton(parent, "Add " + id, () => BuilderManager.Instance.CreatePrefab(id));
-            var card = button.gameObject.AddComponent<PrefabCard>();
-            card.PrefabId = id;
             var image = button.gameObject.AddComponent<RawImage>();
             var renderMesh = FindObjectOfType<RenderMesh>();
-            if (previews.ContainsKey(id) || !renderMesh)
+            if (previews.TryGetValue(id, out var preview) || !renderMesh)
             {
-                image.texture = previews.ContainsKey(id) ? previews[id] : null;
+                image.texture = preview;
                 Destroy(placeholder.gameObject);
-                return card;
+                return;
             }
 
             renderMesh.Render(new RenderMesh.MeshJob {
@@ -42,7 +38,6 @@ namespace Assets.Scripts.Builder.Ui
                     Destroy(placeholder.gameObject);
                 }
             });
-            return card;
         }
     }
 }

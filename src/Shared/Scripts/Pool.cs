@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace Shared.Scripts
 {
-    // Reuses items: Get takes a free one (or creates it) and activates it, Put deactivates it and keeps it.
     public class Pool<T>
     {
         private readonly Stack<T> free = new Stack<T>();

@@ -24,7 +24,7 @@ namespace Assets.Scripts.UI.Components {
         }
 
         public void OnPointerClick(PointerEventData eventData) {
-            SoundManager.Instance?.UIToggle();
+            SoundManager.Instance.UIToggle();
             Value = !value;
         }
     }

@@ -48,7 +48,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             for (int i = assets.Count - 1; i >= 0; i--)
@@ -59,7 +58,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type type)
         {
             path = path.Trim('/');
@@ -90,7 +88,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Prefs[key] = value; Save(); }
         public static string GetString(string key, string defaultValue = "") =>
             Prefs[key] is JValue v && v.Type == JTokenType.String ? v.Value<string>() : defaultValue;
-        public static bool HasKey(string key) => Prefs[key] != null;
         public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static void Save()
         {

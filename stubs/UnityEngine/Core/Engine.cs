@@ -262,7 +262,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time >= c.until;
                 case Coroutine other: return other.done;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }

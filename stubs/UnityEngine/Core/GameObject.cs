@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube }
 
     public sealed class GameObject : Object
     {
@@ -42,7 +42,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool CompareTag(string t) => tag == t;
-        public Scene scene => new Scene(tr.root.gameObject.sceneData);
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
 
@@ -107,7 +106,6 @@ namespace UnityEngine
             return Active.Where(g => g.tr.parentT == null && g.name == parts[0])
                 .Select(g => g.tr.Find(parts[1])).FirstOrDefault(t => t != null && t.go.activeInHierarchy)?.go;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Active.FirstOrDefault(g => g.tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Active.Where(g => g.tag == tag).ToArray();
 

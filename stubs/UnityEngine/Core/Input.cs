@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
         public static void Hold(KeyCode key, int frames)
         {
@@ -20,31 +20,17 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             Event.queue.Clear();
             foreach (var key in held.Keys.ToList())
-                if (--held[key] <= 0) { held.Remove(key); up.Add(key); Event.Enqueue(EventType.KeyUp, key); }
+                if (--held[key] <= 0) { held.Remove(key); Event.Enqueue(EventType.KeyUp, key); }
         }
 
         public static bool GetKey(KeyCode key) => held.ContainsKey(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
-        static float Axis(KeyCode plus, KeyCode plusAlt, KeyCode minus, KeyCode minusAlt) =>
-            (GetKey(plus) || GetKey(plusAlt) ? 1 : 0) - (GetKey(minus) || GetKey(minusAlt) ? 1 : 0);
-        public static float GetAxisRaw(string axisName) =>
-            axisName == "Horizontal" ? Axis(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A)
-            : axisName == "Vertical" ? Axis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S) : 0;
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
 
         public static Vector3 mousePosition => Vector3.zero;
-        public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static int touchCount => 0;
-        public static Vector3 acceleration => Vector3.zero;
 
         internal static EventModifiers Modifiers =>
             (GetKey(KeyCode.LeftShift) || GetKey(KeyCode.RightShift) ? EventModifiers.Shift : 0)
@@ -53,10 +39,10 @@ namespace UnityEngine
             | (GetKey(KeyCode.LeftCommand) || GetKey(KeyCode.RightCommand) ? EventModifiers.Command : 0);
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Ignore = 11, Used = 12 }
+    public enum EventType { KeyDown = 4, KeyUp = 5, Used = 12 }
 
     [Flags]
-    public enum EventModifiers { None = 0, Shift = 1, Control = 2, Alt = 4, Command = 8, Numeric = 16, CapsLock = 32, FunctionKey = 64 }
+    public enum EventModifiers { Shift = 1, Control = 2, Alt = 4, Command = 8 }
 
     public sealed class Event
     {

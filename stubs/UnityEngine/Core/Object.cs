@@ -30,17 +30,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Cloner.Instantiate(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, true, position, rotation);
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -50,8 +45,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() => FindAll(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type) => FindAll(type).ToArray();
 
         static IEnumerable<Object> FindAll(Type type)
         {

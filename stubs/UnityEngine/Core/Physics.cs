@@ -1,19 +1,11 @@
 // Stand-in for UnityEngine (Unity engine): Rigidbody, colliders, collisions, Physics queries and LayerMask (no simulation).
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
+    public enum RigidbodyInterpolation { None, Interpolate }
+    public enum QueryTriggerInteraction { UseGlobal, Collide = 2 }
 
     public class Rigidbody : Component
     {
@@ -21,12 +13,9 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get => angular; set => angular = Vector3.ClampMagnitude(value, maxAngularVelocity); }
         public float mass { get; set; } = 1;
-        public float drag { get; set; }
         public float maxAngularVelocity { get; set; } = 7;
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
         public RigidbodyInterpolation interpolation { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
@@ -41,13 +30,6 @@ namespace UnityEngine
             if (isKinematic) return;
             velocity += Change(force, mode);
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(rotation * force, mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            angularVelocity += Change(torque, mode);
-        }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
         {
             explosionPosition.y -= upwardsModifier;
@@ -57,16 +39,11 @@ namespace UnityEngine
             float scale = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
             AddForce((dist > 0 ? d / dist : Vector3.up) * explosionForce * scale, mode);
         }
-        public void MovePosition(Vector3 p) => position = p;
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public abstract class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public Bounds bounds => WorldBounds();
         internal virtual bool LocalBounds(out Vector3 center, out Vector3 size) { center = size = Vector3.zero; return false; }
 
@@ -122,7 +99,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override bool LocalBounds(out Vector3 c, out Vector3 s)
         {
             c = s = Vector3.zero;
@@ -136,10 +112,7 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -157,18 +130,12 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
     }
 
     public struct LayerMask
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "InGameEditor" };
-        public int value { get; set; }
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     }
 
     public class Cloth : Component
@@ -191,12 +158,6 @@ namespace UnityEngine
             hitInfo = default;
             return false;
         }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            hitInfo = default;
-            return false;
-        }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => new Collider[0];
 
         public static void Touch(GameObject a, GameObject b)
         {
@@ -207,8 +168,8 @@ namespace UnityEngine
                 Send(b, "OnTriggerEnter", ca);
                 return;
             }
-            Send(a, "OnCollisionEnter", Hit(a, b, ca, cb));
-            Send(b, "OnCollisionEnter", Hit(b, a, cb, ca));
+            Send(a, "OnCollisionEnter", Hit(a, b, cb));
+            Send(b, "OnCollisionEnter", Hit(b, a, ca));
         }
 
         static void Send(GameObject g, string message, object arg)
@@ -218,14 +179,14 @@ namespace UnityEngine
             if (body != null && body.gameObject != g) Engine.Message(body.gameObject, message, arg);
         }
 
-        static Collision Hit(GameObject self, GameObject other, Collider mine, Collider theirs)
+        static Collision Hit(GameObject self, GameObject other, Collider theirs)
         {
             Rigidbody rs = self.GetComponentInParent<Rigidbody>(), ro = other.GetComponentInParent<Rigidbody>();
             var rel = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero);
             Vector3 ps = self.transform.position, po = other.transform.position;
             var normal = (ps - po).normalized;
             if (normal == Vector3.zero) normal = Vector3.up;
-            var contact = new ContactPoint { point = (ps + po) / 2, normal = normal, thisCollider = mine, otherCollider = theirs };
+            var contact = new ContactPoint { normal = normal };
             return new Collision
             {
                 collider = theirs, rigidbody = ro, gameObject = other, relativeVelocity = rel, contacts = new[] { contact },

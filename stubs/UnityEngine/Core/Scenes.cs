@@ -5,13 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { isDone = true; completed?.Invoke(this); }
-    }
 }
 
 namespace UnityEngine.SceneManagement
@@ -30,10 +23,6 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public bool isLoaded => data != null && data.loaded;
-        public bool IsValid() => data != null;
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => data?.GetHashCode() ?? 0;
     }
@@ -57,9 +46,7 @@ namespace UnityEngine.SceneManagement
             registered.Add(new KeyValuePair<string, Action>(name, build));
         }
 
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => new Scene(active);
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
@@ -87,13 +74,6 @@ namespace UnityEngine.SceneManagement
             finally { building = prev; }
             scene.loaded = true;
             sceneLoaded?.Invoke(new Scene(scene), mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            var op = new AsyncOperation();
-            pending.Add(() => { LoadScene(sceneName, mode); op.Finish(); });
-            return op;
         }
 
         internal static void RunPending()

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Color = 2 }
 
     public class Camera : Behaviour
     {
@@ -11,21 +11,13 @@ namespace UnityEngine
         [field: SerializeField] public bool orthographic { get; set; }
         [field: SerializeField] public float orthographicSize { get; set; } = 5f;
         [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
-        [field: SerializeField] public float farClipPlane { get; set; } = 1000f;
         [field: SerializeField] public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         [field: SerializeField] public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
         [field: SerializeField] public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        [field: SerializeField] public int cullingMask { get; set; } = -1;
-        [field: SerializeField] public float depth { get; set; }
         [field: SerializeField] public RenderTexture targetTexture { get; set; }
-        [field: SerializeField] public bool allowHDR { get; set; } = true;
-        [field: SerializeField] public bool allowMSAA { get; set; } = true;
         [SerializeField] float m_Aspect = -1f;
 
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-        public static Camera[] allCameras => FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
-        public static Camera current => null;
 
         public Rect pixelRect
         {
@@ -42,20 +34,11 @@ namespace UnityEngine
                 rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
             }
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect
         {
             get { if (m_Aspect > 0f) return m_Aspect; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
             set => m_Aspect = value;
         }
-        public void ResetAspect() => m_Aspect = -1f;
-
-        public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
-        public Matrix4x4 projectionMatrix => orthographic
-            ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane)
-            : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
 
         Vector2 HalfExtent(float z)
         {
@@ -77,10 +60,7 @@ namespace UnityEngine
             return transform.position + transform.rotation * l;
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
-        public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
         public Ray ViewportPointToRay(Vector3 p)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));

@@ -10,7 +10,6 @@ namespace UnityEngine
         public Mesh mesh;
         public int subMeshIndex;
         public Matrix4x4 transform;
-        public Vector4 lightmapScaleOffset, realtimeLightmapScaleOffset;
     }
 
     public sealed class Mesh : Object
@@ -29,14 +28,9 @@ namespace UnityEngine
 
         public Vector3[] vertices { get => Copy(m_Vertices); set { m_Vertices = Copy(value); RecalculateBounds(); } }
         public Vector3[] normals { get => Copy(m_Normals); set => m_Normals = Copy(value); }
-        public Vector4[] tangents { get => Copy(m_Tangents); set => m_Tangents = Copy(value); }
         public Vector2[] uv { get => Copy(m_UV); set => m_UV = Copy(value); }
-        public Vector2[] uv2 { get => Copy(m_UV2); set => m_UV2 = Copy(value); }
-        public Color[] colors { get => Copy(m_Colors); set => m_Colors = Copy(value); }
-        public Color32[] colors32 { get => m_Colors.Select(c => (Color32)c).ToArray(); set => m_Colors = value == null ? new Color[0] : value.Select(c => (Color)c).ToArray(); }
         public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get => m_Bounds; set => m_Bounds = value; }
-        public bool isReadable => true;
 
         public int[] triangles
         {
@@ -54,10 +48,7 @@ namespace UnityEngine
             }
         }
 
-        public int[] GetTriangles(int submesh) => Copy(m_SubMeshes[submesh]);
-        public int[] GetIndices(int submesh) => GetTriangles(submesh);
         public void SetTriangles(int[] triangles, int submesh) => SetTriangles(triangles, submesh, true);
-        public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh, true);
         public void SetTriangles(int[] triangles, int submesh, bool calculateBounds)
         {
             if (submesh < 0 || submesh >= m_SubMeshes.Count)
@@ -67,25 +58,6 @@ namespace UnityEngine
             }
             m_SubMeshes[submesh] = Copy(triangles);
             if (calculateBounds) RecalculateBounds();
-        }
-
-        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
-        public void SetNormals(List<Vector3> v) => normals = v.ToArray();
-        public void SetTangents(List<Vector4> v) => tangents = v.ToArray();
-        public void SetColors(List<Color> v) => colors = v.ToArray();
-        public void SetUVs(int channel, List<Vector2> v) { if (channel == 0) uv = v.ToArray(); else if (channel == 1) uv2 = v.ToArray(); }
-        public void GetVertices(List<Vector3> v) { v.Clear(); v.AddRange(m_Vertices); }
-        public void GetNormals(List<Vector3> v) { v.Clear(); v.AddRange(m_Normals); }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-
-        public void Clear() => Clear(true);
-        public void Clear(bool keepVertexLayout)
-        {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0];
-            m_UV = new Vector2[0]; m_UV2 = new Vector2[0]; m_Colors = new Color[0];
-            m_SubMeshes = new List<int[]> { new int[0] };
-            m_Bounds = default;
         }
 
         public void RecalculateBounds()
@@ -140,9 +112,7 @@ namespace UnityEngine
             m_Tangents = result;
         }
 
-        public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true, false);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) => CombineMeshes(combine, mergeSubMeshes, true, false);
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) => CombineMeshes(combine, mergeSubMeshes, useMatrices, false);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices, bool hasLightmapData)
         {
             var parts = combine.Where(c => c.mesh != null).ToArray();

@@ -1,17 +1,10 @@
-// Stand-in for UnityEngine (Unity engine): Renderer, MeshRenderer, MeshFilter, Light. Nothing is drawn.
-using UnityEngine.Rendering;
+// Stand-in for UnityEngine (Unity engine): Renderer, MeshRenderer, MeshFilter. Nothing is drawn.
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         [SerializeField] Material[] m_Materials = new Material[0];
-
-        [field: SerializeField] public bool enabled { get; set; } = true;
-        [field: SerializeField] public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        [field: SerializeField] public bool receiveShadows { get; set; } = true;
-        [field: SerializeField] public int sortingOrder { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         Material Own(int i)
         {
@@ -35,8 +28,6 @@ namespace UnityEngine
         }
 
         internal virtual Mesh RenderedMesh => GetComponent<MeshFilter>()?.sharedMesh;
-
-        public Bounds localBounds => RenderedMesh?.bounds ?? default;
 
         public Bounds bounds
         {
@@ -70,14 +61,5 @@ namespace UnityEngine
             }
             set { m_Mesh = value; if (value != null && value.owner == null) value.owner = this; }
         }
-    }
-
-    public enum LightType { Spot, Directional, Point, Area }
-
-    public sealed class Light : Behaviour
-    {
-        [field: SerializeField] public LightType type { get; set; } = LightType.Point;
-        [field: SerializeField] public Color color { get; set; } = Color.white;
-        [field: SerializeField] public float intensity { get; set; } = 1f;
     }
 }

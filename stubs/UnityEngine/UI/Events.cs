@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     // Runtime listeners only; like Unity, they are not copied by Instantiate.
     [Serializable]
@@ -16,16 +15,13 @@ namespace UnityEngine.Events
 
         private List<Delegate> Calls => calls ??= new List<Delegate>();
         protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
-        protected void Remove(Delegate call) => Calls.RemoveAll(c => c.Equals(call));
         protected Delegate[] Listeners() => Calls.ToArray();
-        public void RemoveAllListeners() => Calls.Clear();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction c in Listeners()) c(); }
     }
 
@@ -33,15 +29,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Listeners()) c(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Listeners()) c(arg0, arg1); }
     }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Base.Scripts
 {
-    // Forwards this object's collision messages as events.
     public class CollisionCallback : MonoBehaviour
     {
         public event Action<Collision> OnEnter;

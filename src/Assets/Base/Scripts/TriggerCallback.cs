@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Base.Scripts
 {
-    // Forwards this object's trigger enter message as an event.
     public class TriggerCallback : MonoBehaviour
     {
         public event Action<Collider> OnEnter;

@@ -92,7 +92,7 @@ namespace Assets.Core.Extensions
 
         public static T RandomElement<T>(this IEnumerable<T> source)
         {
-            var list = source as IList<T> ?? source.ToList();
+            var list = source.ToList();
             return list[UnityEngine.Random.Range(0, list.Count)];
         }
 

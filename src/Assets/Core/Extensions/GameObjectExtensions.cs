@@ -21,7 +21,6 @@ namespace Assets.Core.Extensions
                 Object.DestroyImmediate(collider);
         }
 
-        // Union of the bounds of every renderer in the object and its children.
         public static Bounds GetCompositeBoundingBounds(this GameObject gameObject)
         {
             var renderers = gameObject.GetComponentsInChildren<Renderer>();
@@ -33,7 +32,6 @@ namespace Assets.Core.Extensions
             return bounds;
         }
 
-        // A cube around the same center, as large as the largest side.
         public static Bounds CreateBoxFromBounds(this Bounds bounds)
         {
             var size = bounds.size;

@@ -18,19 +18,16 @@ namespace Assets.Scripts.UI.Components.Generic
 
         public string TitleIcon
         {
-            get => titleIcon.text;
             set => titleIcon.text = value;
         }
 
         public string TitleLabel
         {
-            get => titleLabel.text;
             set => titleLabel.text = value;
         }
 
         public string Message
         {
-            get => message.text;
             set => message.text = value;
         }
 

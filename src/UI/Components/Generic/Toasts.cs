@@ -16,11 +16,6 @@ namespace Assets.Scripts.UI.Components.Generic
         {
             Instance = this;
         }
-
-        private void OnDestroy()
-        {
-            if (Instance == this) Instance = null;
-        }
     }
 
     public class ToastGroup : MonoBehaviour

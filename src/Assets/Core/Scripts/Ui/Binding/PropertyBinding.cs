@@ -84,14 +84,8 @@ namespace Assets.Core.Scripts.Ui.Binding
         private void Push(UiBinding<T> ui, T value)
         {
             pushing = true;
-            try
-            {
-                ui.Value = value;
-            }
-            finally
-            {
-                pushing = false;
-            }
+            ui.Value = value;
+            pushing = false;
         }
     }
 }

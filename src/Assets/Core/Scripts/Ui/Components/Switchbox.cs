@@ -69,7 +69,7 @@ namespace Assets.Core.Scripts.Ui.Components
 
         internal void Select(SwitchboxItem item)
         {
-            SoundManager.Instance?.UISwitch();
+            SoundManager.Instance.UISwitch();
             if (!multiSelect)
             {
                 SetValue(item.Value);
@@ -98,7 +98,7 @@ namespace Assets.Core.Scripts.Ui.Components
         private void step(int direction)
         {
             if (list.Count == 0) return;
-            SoundManager.Instance?.UISwitch();
+            SoundManager.Instance.UISwitch();
             SetValue(list[(list.FindIndex(o => same(o, current)) + direction + list.Count) % list.Count]);
         }
 

@@ -28,7 +28,6 @@ namespace Assets.Core.Scripts.Ui.Components
 
         public Color OnBackgroundColor
         {
-            get => onBackgroundColor;
             set
             {
                 onBackgroundColor = value;
