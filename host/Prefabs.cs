@@ -262,7 +262,7 @@ namespace Host
             enemy.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Eight Ball" };
             enemy.AddComponent<MeshRenderer>().sharedMaterial = Material("Accent");
             var enemyEntity = enemy.AddComponent<GameEntity>();
-            enemyEntity.Team = PlayerType.P4;
+            enemyEntity.Team = PlayerType.CPU4;
             enemyEntity.Speed = 10;
             enemyEntity.MaxSpeed = 5;
             enemy.AddComponent<Gravity>();

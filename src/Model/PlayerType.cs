@@ -5,6 +5,10 @@ namespace Assets.Scripts.Model
         P1,
         P2,
         P3,
-        P4
+        P4,
+        CPU1,
+        CPU2,
+        CPU3,
+        CPU4
     }
 }

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Model
         public Dictionary<LevelType, PlayerType[]> PlayerSettings = new Dictionary<LevelType, PlayerType[]>
         {
             {LevelType.Race, new[] {PlayerType.P1}},
-            {LevelType.Arena, new[] {PlayerType.P1, PlayerType.P2}},
+            {LevelType.Arena, new[] {PlayerType.P1, PlayerType.CPU1}},
             {LevelType.Sandbox, new[] {PlayerType.P1}}
         };
     }

@@ -25,7 +25,7 @@ namespace Game.Tests
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             Assert.Equal("Sandbox", LevelLoader.LoadedLevel);
             Assert.Equal(new[] { "Basics", "Obstacles" }, Campaign.Campaign.Chapters.Select(c => c.Name));
-            Assert.Equal(ActorType.CPU, DataLayer.Instance.Players.AllPlayers[PlayerType.P2].ActorType);
+            Assert.Equal(ActorType.CPU, DataLayer.Instance.Players.AllPlayers[PlayerType.CPU1].ActorType);
             Assert.Contains("Ring", DataLayer.Instance.LevelsData.Levels);
             Assert.True(Saved<CampaignProgress>("CampaignProgress").getLevel("Straight").Unlocked);
             Assert.Contains("button Play \"PLAY\"", Screen);
@@ -126,9 +126,9 @@ namespace Game.Tests
             Run("click Play", "click Multiplayer", "frames 3", "click RING", "frames 400");
             var screen = Screen;
             Assert.Contains("ball Player 1", screen);
-            Assert.Contains("ball Player 2", screen);
-            Run("touch \"Player 1\" \"Player 2\"");
-            var p2 = GameObject.Find("Player 2");
+            Assert.Contains("ball Computer 1", screen);
+            Run("touch \"Player 1\" \"Computer 1\"");
+            var p2 = GameObject.Find("Computer 1");
             p2.GetComponent<GameEntity>().Kill();
             Run("frames 150");
             Assert.Contains("image P1 #FF5252 \"1\"", Screen);
