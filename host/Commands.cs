@@ -7,6 +7,7 @@ using System.Text;
 using Assets.Core.Scripts.Ui;
 using Assets.Core.Scripts.Ui.Components;
 using Assets.Scripts.Builder;
+using Assets.Scripts.Settings.UI;
 using Assets.Scripts.UI.Components;
 using RTEditor;
 using TMPro;
@@ -231,6 +232,7 @@ namespace Host
                     var mesh = g.GetComponent<MeshFilter>() ? g.GetComponent<MeshFilter>().sharedMesh : null;
                     line = "block " + g.name + (mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "") + (selected.Contains(g) ? " (selected)" : "");
                 }
+                else if (g.GetComponent<Padding>()) line = "panel " + g.name + " at " + V(g.transform.localPosition);
                 else if (Clickable(g)) line = "button " + g.name + (item && item.Selected ? " (selected)" : "");
                 else if (Seen(g, graphic)) line = "image " + g.name;
                 else if (g.CompareTag("Actor") && g.GetComponent<Rigidbody>())

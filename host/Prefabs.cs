@@ -15,8 +15,10 @@ using Assets.Scripts.Entity;
 using Assets.Scripts.Logic;
 using Assets.Scripts.Model;
 using Assets.Scripts.Player;
+using Assets.Scripts.Settings.UI;
 using Assets.Scripts.triggers.checkpoint;
 using Assets.Scripts.UI;
+using Assets.Scripts.UI.Animations;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Generic;
 using Assets.Scripts.Zone;
@@ -41,6 +43,7 @@ namespace Host
         public static Button ActionButton, ConsoleButton;
         public static Text BoldText, NormalText;
         public static PlayerSwitchboxItem PlayerItem;
+        public static ActionElementSwitchboxItem MappingItem;
         public static Follow FollowCamera;
         public static Ball Ball;
         public static LevelLifecycle Race, CustomRace, Practice, Arena, Menu;
@@ -68,7 +71,7 @@ namespace Host
 
             var action = Button(null, "Action", "");
             Dialog = Canvas("Dialog", 20).AddComponent<Dialog>();
-            Dialog.gameObject.AddComponent<Image>();
+            Dialog.gameObject.AddComponent<PopupReveal>().Set("background", Dialog.gameObject.AddComponent<Image>());
             Dialog.Set("titleIcon", Text(Dialog.transform, "Icon")).Set("titleLabel", Text(Dialog.transform, "Title"))
                 .Set("message", Text(Dialog.transform, "Message")).Set("actions", Go("Actions", Dialog.transform, rect: true).transform)
                 .Set("actionPrefab", action);
@@ -102,6 +105,7 @@ namespace Host
             BoldText = Text(null, "Crumb");
             NormalText = Text(null, "Crumb");
             PlayerItem = Item<PlayerSwitchboxItem>("Player");
+            MappingItem = Item<ActionElementSwitchboxItem>("Mapping");
         }
 
         static void BuildGame()
@@ -145,6 +149,8 @@ namespace Host
             ball.AddComponent<TerminalVelocity>();
             ball.Add("Assets.Scripts.Sounds.RollingSound").Set("Volume", 1f).Set("audioClip", Clip("Rolling"));
             ball.Add("Assets.Scripts.Sounds.FallingSound").Set("audioSource", ball.AddComponent<AudioSource>()).Set("SpeedThreshold", 10f);
+            var circle = Go("Input Circle", ball.transform, rect: true).AddComponent<UserInputCircle>();
+            circle.Set("indicator", Go("Indicator", circle.transform, rect: true).transform).Ball = Ball;
             ball.AddComponent<CheckIfBallIsStruggling>().Set("ball", Ball).Set("strugglingAnimation", struggling).Set("ballVerticalOffset", 1f);
 
             var platformPrefab = Go("Platform");

@@ -6,12 +6,14 @@ using Assets.Scripts.Ads;
 using Assets.Scripts.Builder;
 using Assets.Scripts.Builder.InGame;
 using Assets.Scripts.Builder.Ui;
+using Assets.Scripts.Components.Generic;
 using Assets.Scripts.debug;
 using Assets.Scripts.LevelEditor;
 using Assets.Scripts.LevelEditor.Ui.Level;
 using Assets.Scripts.Lifecycle;
 using Assets.Scripts.Model;
 using Assets.Scripts.Optimization;
+using Assets.Scripts.Settings.UI;
 using Assets.Scripts.Sounds;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Components;
@@ -68,6 +70,8 @@ namespace Host
                 .Set("InputDevicess", Asset(data, "Data/InputDevices")).Set("CampaignProgressLayer", Pref(data, "CampaignProgress"))
                 .Set("SettingsLayer", Pref(data, "Settings")).Set("UnlockedLevels", Pref(data, "UnlockedLevels")).Set("UserLevels", Pref(data, "UserLevels"));
 
+            Go("AltF4FreezeWorkaround").AddComponent<AltF4FreezeWorkaround>();
+
             var mixer = new AudioMixer("Mixer");
             var sound = Go("SoundManager", tag: Tags.SoundManager).AddComponent<SoundManager>()
                 .Set("Duration", 2f).Set("Vol", 1f).Set("CutoutFreq", 22000f);
@@ -99,7 +103,7 @@ namespace Host
         // What every playing scene has: event system, camera manager, main camera, navigation.
         static void Common()
         {
-            Go("EventSystem").AddComponent<EventSystem>();
+            Go("EventSystem").AddComponent<EventSystem>().gameObject.AddComponent<DragThresholdUtil>();
             Go("CameraManager", tag: "CameraManager").AddComponent<CameraManager>();
             var cam = Go("Main Camera", tag: "MainCamera");
             cam.AddComponent<Camera>();
@@ -136,6 +140,7 @@ namespace Host
             Manager().gameObject.AddComponent<RepaintMenu>();
 
             var canvas = Canvas("Menu").transform;
+            canvas.gameObject.AddComponent<PlaneDistanceFixer>();
             var mainNav = Panel(canvas, "Main Nav");
             var menu = canvas.gameObject.AddComponent<MainMenu>().Set("dialogPrefab", Prefabs.Dialog);
             menu.MainNav = mainNav;
@@ -167,6 +172,9 @@ namespace Host
             var arena = Panel(canvas, "Arena");
             var list = Go("Arena List", arena.transform, rect: true).AddComponent<ScrollRect>();
             list.content = Container(list.transform, "Arena Cards");
+            var grid = list.content.gameObject.AddComponent<GridToFit>();
+            grid.Dimensions = new Vector2(2, 2);
+            grid.Spacing = new Vector2(10, 10);
             arena.AddComponent<Arenas>().Set("levelList", list).CardPrefab = Prefabs.LevelCard;
             var arenaPlayers = Go("Player Settings", arena.transform, rect: true);
             arenaPlayers.AddComponent<ArenaPlayerSettings>().Set("playerCount", Switchbox<Switchbox>(arenaPlayers.transform, "Player Count"))
@@ -218,6 +226,15 @@ namespace Host
             }
             joystick.Set("corners", corners);
             controls.AddComponent<JoystickUI>().Set("JoystickToggles", joystick);
+            var controlsUi = controls.AddComponent<ControlsUi>();
+            controlsUi.Players = Switchbox<Switchbox>(controls.transform, "Players", Prefabs.PlayerItem);
+            controlsUi.Input = Switchbox<Switchbox>(controls.transform, "Input");
+            controlsUi.Tilt = Switchbox<Switchbox>(controls.transform, "Tilt");
+            controlsUi.Sensitivity = Switchbox<Switchbox>(controls.transform, "Sensitivity");
+            controlsUi.Mapping = Switchbox<Switchbox>(controls.transform, "Mapping", Prefabs.MappingItem).Set("label", null);
+            controlsUi.Reset = Button(controls.transform, "Reset Controls", "RESET");
+            Text(controls.transform, "Info", "\uE88E").gameObject.AddComponent<InfoDialog>().Set("DialogPrefab", Prefabs.Dialog)
+                .Set("title", "Key mapping").Set("message", "Choose a mapping, then press the key that replaces it");
 
             var videoUi = video.AddComponent<VideoUi>();
             videoUi.SuportedResolutions = Switchbox<Switchbox>(video.transform, "Resolution");
@@ -228,7 +245,9 @@ namespace Host
             videoUi.FullscreenToggle = Toggle(Panel(video.transform, "Fullscreen Row").transform, "Fullscreen");
 
             Text(audio.transform, "Audio Title", "AUDIO");
+            audio.AddComponent<AudioUi>().Music = Toggle(Panel(audio.transform, "Music Row").transform, "Music");
             Text(hud.transform, "HUD Title", "HUD");
+            hud.AddComponent<GameplayUi>().Padding = Switchbox<Switchbox>(hud.transform, "Padding");
 
             var resetUi = reset.AddComponent<ResetUi>();
             resetUi.ResetSettings = Button(reset.transform, "Reset Settings");
@@ -251,7 +270,11 @@ namespace Host
         {
             Common();
             Manager();
-            var canvas = Canvas("Game").transform;
+            var canvas = Go("Game", rect: true).transform;
+            canvas.gameObject.AddComponent<Canvas>();
+            canvas.gameObject.AddComponent<OverlayCanvasScaler>().Resolution = new Vector2(1920, 1080);
+            canvas.gameObject.AddComponent<GraphicRaycaster>();
+            canvas.gameObject.AddComponent<CanvasScaleSettings>();
 
             var hud = Go("HUD", canvas, "HUD", true).AddComponent<HUD>();
             hud.Message = Go("Message", hud.transform, rect: true).AddComponent<NameRevealAnimation>();
@@ -270,7 +293,11 @@ namespace Host
             hud.Medals.MedalPrefab = Prefabs.Medal;
             hud.ActionPrefab = Prefabs.ActionButton;
             hud.LeftActions = Container(hud.transform, "Left Actions");
+            hud.LeftActions.gameObject.AddComponent<Padding>().Set("type", Padding.Type.Left).Set("moveOtherSide", true);
             hud.RightActions = Container(hud.transform, "Right Actions");
+            hud.RightActions.gameObject.AddComponent<Padding>().Set("type", Padding.Type.Right).Set("moveOtherSide", true);
+            var star = Text(hud.transform, "Star", "\uE838").gameObject.AddComponent<Star>();
+            star.Circle = Image(hud.transform, "Star Circle").transform;
             hud.Sound = hud.gameObject.AddComponent<AudioSource>();
             hud.FailClip = Clip("Fail");
             hud.VictoryClip = Clip("Victory");

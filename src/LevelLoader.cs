@@ -26,6 +26,7 @@ namespace Assets.Scripts
                 SetLevel(MenuLevel, new GameplaySettings(GameplayType.None, PlayerType.P1));
                 var dataLayer = Singleton<DataLayer>.Instance;
                 dataLayer.OnProgress += loadingAnimation.UpdateInfo;
+                dataLayer.OnCompelte += () => _ = Settings.SettingsManager.Instance;
                 dataLayer.OnCompelte += LoadMenu;
                 loadingAnimation.Show(false);
             }

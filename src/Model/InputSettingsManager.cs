@@ -74,7 +74,13 @@ namespace Assets.Scripts.Model {
                                                     ?? ReInput.controllers.CreateCustomController(2);
             Keyboard           = (Rewired.Keyboard) ReInput.controllers.Controllers.FirstOrDefault(c => c.name == "Keyboard");
 
-            Reset = new PropertyBinding<object>(() => null, value => { }, true);
+            Reset = new PropertyBinding<object>(() => null, value => {
+                settingsManager.Value.InputSettings[CurrentPlayer] = new InputSetting();
+                settingsManager.Value.GyroSettings                 = new GyroSettings();
+                PlayersList.Value = PlayersList.Value;
+                InputPlayer.controllers.maps.LoadDefaultMaps(InputDevice.type.Value);
+                ReInput.userDataStore.Save();
+            }, true);
 
             PlayersList = new PropertyBinding<IEnumerable<PlayerType>>(
                 () => Singleton<DataLayer>.Instance.Players.HumanPlayers.Select(p => p.PlayerType),

@@ -32,7 +32,15 @@ namespace Assets.Scripts.Optimization
 
             Reset = new PropertyBinding<object>(
                 get: () => null,
-                set: value => { },
+                set: value =>
+                {
+                    Resolution.Value = Resolution.Value;
+                    Quality.Value = Quality.Value;
+                    Orientation.Value = Orientation.Value;
+                    VSync.Value = VSync.Value;
+                    Fps.Value = Fps.Value;
+                    Fullscreen.Value = Fullscreen.Value;
+                },
                 isEnabled: true);
 
             ResolutionList = new PropertyBinding<IEnumerable<UiResolution>>(

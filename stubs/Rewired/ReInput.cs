@@ -151,6 +151,15 @@ namespace Rewired
                 {
                     return controller != null && owner.list.Contains(controller) ? new List<ControllerMap> { owner.Map(controller) } : new List<ControllerMap>();
                 }
+
+                public void LoadDefaultMaps(ControllerType controllerType)
+                {
+                    foreach (var map in owner.list.Where(c => c.type == controllerType).Select(owner.Map))
+                    {
+                        map.elements.Clear();
+                        map.elements.AddRange(map.controller.DefaultMap());
+                    }
+                }
             }
         }
     }
