@@ -162,7 +162,11 @@ namespace Host
             chapterPlayers.AddComponent<ChapterPlayerSettings>().Set("players", Switchbox<Switchbox>(chapterPlayers.transform, "Players", Prefabs.PlayerItem, true));
 
             var levels = Panel(canvas, "Levels");
-            var levelScreen = levels.AddComponent<Levels>().Set("cardContainer", Container(levels.transform, "Level Cards"))
+            var levelCards = Container(levels.transform, "Level Cards");
+            var grid = levelCards.gameObject.AddComponent<GridToFit>();
+            grid.Dimensions = new Vector2(2, 2);
+            grid.Spacing = new Vector2(10, 10);
+            var levelScreen = levels.AddComponent<Levels>().Set("cardContainer", levelCards)
                 .Set("Continue", Button(levels.transform, "Continue"));
             levelScreen.Rollback = Button(levels.transform, "Rollback");
             levelScreen.RawImage = Go("Levels Backdrop", levels.transform, rect: true).AddComponent<RawImage>();
@@ -172,9 +176,6 @@ namespace Host
             var arena = Panel(canvas, "Arena");
             var list = Go("Arena List", arena.transform, rect: true).AddComponent<ScrollRect>();
             list.content = Container(list.transform, "Arena Cards");
-            var grid = list.content.gameObject.AddComponent<GridToFit>();
-            grid.Dimensions = new Vector2(2, 2);
-            grid.Spacing = new Vector2(10, 10);
             arena.AddComponent<Arenas>().Set("levelList", list).CardPrefab = Prefabs.LevelCard;
             var arenaPlayers = Go("Player Settings", arena.transform, rect: true);
             arenaPlayers.AddComponent<ArenaPlayerSettings>().Set("playerCount", Switchbox<Switchbox>(arenaPlayers.transform, "Player Count"))
