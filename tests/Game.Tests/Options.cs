@@ -39,6 +39,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChoosingP2SetsP2sDeviceAndRemapsOnlyP2sKeys()
+        {
+            Boot();
+            Run("click Settings", "frames 3", "click Controls", "frames 3", "click P2", "click Input Next", "click S", "key K 2");
+            Assert.Contains("button Player(Clone) (selected) \"P2\"", Screen);
+            Assert.Equal("Keyboard", Saved<SettingsData>("Settings").InputSettings[PlayerType.P2].Current.name);
+            Assert.Contains("K", Keys("P2"));
+            Assert.DoesNotContain("S", Keys("P2"));
+            Assert.Contains("S", Keys("P1"));
+        }
+
+        [Fact]
         public void TiltAndSensitivityAreSavedAndResetRestoresTheDefaults()
         {
             Boot();
