@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -13,8 +14,15 @@ using Xunit;
 namespace Game.Tests
 {
     // The option pages and the UI scripts the scenes place, driven as the player drives the host.
-    public class Options : GameTest
+    public class Options : GameTest, IDisposable
     {
+        // Rewired's players outlive a test: every keyboard gets its default keys back.
+        void IDisposable.Dispose()
+        {
+            foreach (var player in ReInput.players.AllPlayers) player.controllers.maps.LoadDefaultMaps(ControllerType.Keyboard);
+            Dispose();
+        }
+
         static float AmbientVolume => ((Dictionary<string, float>)typeof(AudioMixer).GetField("values", BindingFlags.NonPublic | BindingFlags.Instance)
             .GetValue(SoundManager.Instance.AmbientGroup.audioMixer))["Ambient Volume"];
 
