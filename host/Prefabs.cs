@@ -47,6 +47,7 @@ namespace Host
         public static Follow FollowCamera;
         public static Ball Ball;
         public static LevelLifecycle Race, CustomRace, Practice, Arena, Menu;
+        public static HintZone Hint;
 
         public static void Build()
         {
@@ -292,11 +293,8 @@ namespace Host
             Finish(speedUp);
 
             var hint = Block("Hint", "Zones", All, null, true, "Light");
-            var message = Canvas("Message");
-            message.transform.SetParent(hint.transform, false);
-            var body = Go("Body", message.transform, rect: true).AddComponent<CanvasGroup>();
-            var worldMessage = message.AddComponent<WorldMessage>().Set("messageText", Text(body.transform, "Hint Text")).Set("messageBody", body);
-            hint.AddComponent<HintZone>().Set("message", worldMessage).Text = "Hint";
+            Hint = hint.AddComponent<HintZone>();
+            Hint.Text = "Hint";
             hint.AddComponent<HintZoneFragment>();
             Finish(hint);
 
@@ -324,6 +322,15 @@ namespace Host
             Procedural<ProceduralRail, ProceduralRailFragment>("ProceduralRail", typeof(MeshCollider));
             Procedural<ProceduralSlide, ProceduralSlideFragment>("ProceduralSlide", typeof(MeshCollider));
             Procedural<ProceduralSlideStraight, ProceduralSlideStraightFragment>("ProceduralSlideStraight", typeof(MeshCollider));
+        }
+
+        // The hint zones' message: WorldMessage sizes itself from its root's RectTransform, so its canvas is a root of
+        // the game scene, as a scene object that the Hint block's zone points at.
+        public static void HintMessage()
+        {
+            var message = Canvas("Message");
+            var body = Go("Body", message.transform, rect: true).AddComponent<CanvasGroup>();
+            Hint.Set("message", message.AddComponent<WorldMessage>().Set("messageText", Text(body.transform, "Hint Text")).Set("messageBody", body));
         }
 
         // A procedural track piece: TransformFragment first (its fragment listens to Scale), then the mesh builder and its fragment.

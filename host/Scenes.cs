@@ -276,6 +276,7 @@ namespace Host
             canvas.gameObject.AddComponent<OverlayCanvasScaler>().Resolution = new Vector2(1920, 1080);
             canvas.gameObject.AddComponent<GraphicRaycaster>();
             canvas.gameObject.AddComponent<CanvasScaleSettings>();
+            Prefabs.HintMessage();
 
             var hud = Go("HUD", canvas, "HUD", true).AddComponent<HUD>();
             hud.Message = Go("Message", hud.transform, rect: true).AddComponent<NameRevealAnimation>();
