@@ -237,6 +237,11 @@ namespace Host
                 else if (Seen(g, graphic)) line = "image " + g.name;
                 else if (g.CompareTag("Actor") && g.GetComponent<Rigidbody>())
                     line = "ball " + g.name + " at " + V(g.transform.position) + " moving " + V(g.GetComponent<Rigidbody>().velocity);
+                else if (g.GetComponent<Shown>() && !graphic || g.layer == LayerMask.NameToLayer("InGameEditor"))
+                    line = "part " + g.name + " at " + V(g.transform.position) + " turned " + V(g.transform.eulerAngles) + " size " + V(g.transform.lossyScale)
+                           + (g.GetComponent<MeshFilter>() && g.GetComponent<MeshFilter>().sharedMesh?.vertexCount > 0 ? " mesh " + V(g.GetComponent<MeshFilter>().sharedMesh.bounds.size) : "")
+                           + (g.GetComponent<Rigidbody>() ? " moving " + V(g.GetComponent<Rigidbody>().velocity) : "")
+                           + (g.GetComponent<Cloth>() ? g.GetComponent<Cloth>().enabled ? " cloth on" : " cloth off" : "");
                 else
                 {
                     if (Shown(g) != null) lines.Add(new KeyValuePair<GameObject, string>(g, "text " + g.name + " " + Shown(g)));

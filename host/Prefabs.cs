@@ -5,10 +5,14 @@ using Assets.Scripts;
 using Assets.Scripts.Builder;
 using Assets.Scripts.Builder.Fragment;
 using Assets.Scripts.Builder.Ui;
+using Assets.Scripts.ai;
+using Assets.Scripts.enemy;
 using Assets.Scripts.enemy.AI;
 using Assets.Scripts.Entities;
 using Assets.Scripts.Entities.Actor;
 using Assets.Scripts.Entities.Ball;
+using Assets.Scripts.Entities.Effects;
+using Assets.Scripts.Entities.Enemy;
 using Assets.Scripts.Entities.Procedural;
 using Assets.Scripts.Entities.Zone;
 using Assets.Scripts.Entity;
@@ -316,12 +320,186 @@ namespace Host
             teleport.AddComponent<TeleportFragment>().Set("defaultGameObjectDoNotSerializeHereAnything", exit);
             Finish(teleport);
 
+            var emitter = Block("Emitter", "Obstacles", LevelType.Race | LevelType.Arena, null, false, "Medium", "Accent");
+            emitter.AddComponent<BoxCollider>();
+            var emit = emitter.AddComponent<Emitter>();
+            emit.Prefab = Roller("Shot").transform;
+            emit.Interval = 1;
+            emit.Lifespan = 3;
+            var directional = emitter.AddComponent<DirectionalEmitter>();
+            directional.Direction = Vector3.forward;
+            directional.Speed = 5;
+            Finish(emitter);
+
+            var towers = Block("BoulderTower", "Obstacles", LevelType.Race | LevelType.Arena, null, false, "Medium");
+            var boulderBall = Roller("Boulder Ball");
+            var manager = towers.AddComponent<TowerManager>();
+            manager.delay = 3;
+            manager.Towers = Array.ConvertAll(new[] { -1f, 1f }, x =>
+            {
+                var tower = Part("Tower", towers.transform, "Accent").AddComponent<BoulderTowerSmall>();
+                tower.gameObject.AddComponent<BoxCollider>();
+                tower.transform.localPosition = new Vector3(x, 0, 0);
+                tower.BallPrefab = boulderBall;
+                tower.BallPosition = new Vector3(0, 0.5f, -1);
+                tower.BallSize = Vector3.one;
+                return tower;
+            });
+            Finish(towers);
+
+            var boulder = Block("Boulder", "Obstacles", LevelType.Race | LevelType.Arena, null, true, "Medium");
+            var rock = boulder.AddComponent<TriggerBoulder>();
+            rock.Boulder = Roller("Rock", boulder.transform);
+            rock.Boulder.transform.localPosition = new Vector3(0, 0.5f, 4);
+            rock.Direction = Vector3.back;
+            Finish(boulder);
+
+            var corner = Block("CornerBumper", "Obstacles", All, null, true, "Bumper", "Accent");
+            Bumper(corner, "CornerBumper").Set("direction", new Vector3(1, 0, 1)).Set("trigger", corner.AddComponent<TriggerCallback>());
+            Finish(corner);
+
+            var blockBumper = Block("BlockBumper", "Obstacles", All, null, true, "Bumper", "Accent");
+            Bumper(blockBumper, "BlockBumper");
+            Finish(blockBumper);
+
+            var oscillating = Block("Oscillating", "Obstacles", All, null, false, "Medium", "Accent");
+            oscillating.AddComponent<BoxCollider>();
+            oscillating.AddComponent<Shown>();
+            var element = oscillating.AddComponent<OscilatingElement>();
+            element.Offset = 1;
+            element.Time = 1;
+            Finish(oscillating);
+
+            var drop = Part("Slime Drop", null, "Accent");
+            drop.AddComponent<SphereCollider>();
+            var slimeDrop = drop.AddComponent<SlimeAnimation>();
+            var slime = Block("Slime", "Obstacles", LevelType.Race | LevelType.Arena, null, true, "Medium");
+            slime.AddComponent<SlimePool>().SlimeAnimationPrefab = slimeDrop;
+            var blob = Part("Blob", slime.transform, "Accent");
+            blob.transform.localPosition = new Vector3(0, 0.5f, 0);
+            blob.AddComponent<SphereCollider>();
+            var slimeAi = blob.AddComponent<SlimeAi>();
+            slimeAi.Duration = 1;
+            slimeAi.Range = 2;
+            slimeAi.RotationSpace = 90;
+            slimeAi.SpawnTime = 1;
+            slimeAi.SpawnSizeMin = 0.2f;
+            slimeAi.SpawnSizeMax = 0.5f;
+            slimeAi.Fencing = slime.GetComponent<BoxCollider>();
+            slimeAi.SlimeAnimationPrefab = slimeDrop;
+            Finish(slime);
+
+            ClickClack("ClickClack", go => go.AddComponent<SimpleElementProvider>().Element = Tile("Floor"));
+            ClickClack("CheckeredClickClack", go =>
+            {
+                var provider = go.AddComponent<CheckeredElementProvider>();
+                provider.CheckeredA = Tile("Floor");
+                provider.CheckeredB = Tile("FloorAlt");
+            });
+
+            var pin = Block("Pin", "Obstacles", All, null, false, "Medium", "Accent");
+            pin.AddComponent<BoxCollider>();
+            pin.AddComponent<Shown>();
+            pin.Add("Assets.Scripts.enemy.Pin").Set("delay", 1f).Set("scale", new Vector3(1, 3, 1));
+            Finish(pin);
+
+            var rotating = Block("Rotating", "Obstacles", All, null, false, "Medium", "Accent");
+            rotating.AddComponent<BoxCollider>().size = new Vector3(4, 1, 0.5f);
+            rotating.AddComponent<Shown>();
+            var rotate = rotating.AddComponent<RotateAround>();
+            rotate.Axis = Vector3.up;
+            rotate.Speed = 90;
+            Finish(rotating);
+
+            var rise = Block("RiseUp", "Obstacles", All, null, true, "Medium");
+            var riseUp = rise.AddComponent<RiseUp>();
+            riseUp.Target = Part("Spike", rise.transform, "Accent").transform;
+            riseUp.Target.gameObject.AddComponent<BoxCollider>();
+            riseUp.RangeMin = 1;
+            riseUp.RangeMax = 4;
+            riseUp.MinValue = 0.1f;
+            riseUp.MaxValue = 1;
+            Finish(rise);
+
+            var speed = Block("SpeedEffect", "Zones", All, null, true, "Light");
+            speed.AddComponent<SpeedEffect>();
+            speed.AddComponent<RenderColliderFragment>().Set("renderPrefab", line).Set("lineWidth", 0.05f).Set("lineColor", Color.white);
+            Finish(speed);
+
+            var ripple = Canvas("Ripple");
+            ripple.AddComponent<WaterRingAnimation>().Ring = Image(ripple.transform, "Ring", true);
+            var water = Block("Water", "Zones", All, null, true, "Light");
+            var surface = water.AddComponent<WaterRippleSurface>();
+            surface.WaterRipplePrefab = ripple.GetComponent<WaterRingAnimation>();
+            surface.Splash = Clip("Splash");
+            Finish(water);
+
+            var cloth = Block("Cloth", "Basic", All, null, false, "Light");
+            var fabric = cloth.AddComponent<Cloth>();
+            fabric.enabled = false;
+            cloth.AddComponent<WakeUpCloth>().Set("Cloth", fabric);
+            cloth.AddComponent<Shown>();
+            Finish(cloth);
+
             Procedural<ProceduralBlock, ProceduralBlockFragment>("ProceduralBlock", null);
             Procedural<ProceduralCircularBlock, ProceduralCircularBlockFragment>("ProceduralCircularBlock", typeof(BoxCollider));
             Procedural<ProceduralCurve, ProceduralCurveFragment>("ProceduralCurve", typeof(MeshCollider));
             Procedural<ProceduralRail, ProceduralRailFragment>("ProceduralRail", typeof(MeshCollider));
             Procedural<ProceduralSlide, ProceduralSlideFragment>("ProceduralSlide", typeof(MeshCollider));
             Procedural<ProceduralSlideStraight, ProceduralSlideStraightFragment>("ProceduralSlideStraight", typeof(MeshCollider));
+        }
+
+        // A moving part of a block, which `screen` prints.
+        static GameObject Part(string name, Transform parent, string material)
+        {
+            var go = Go(name, parent);
+            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = name };
+            go.AddComponent<MeshRenderer>().sharedMaterial = Material(material);
+            go.AddComponent<Shown>();
+            return go;
+        }
+
+        // A rolling enemy ball, built as the eight ball is; Controller steers its Ball.
+        static Controller Roller(string name, Transform parent = null)
+        {
+            var go = Part(name, parent, "Accent");
+            go.AddComponent<SphereCollider>().radius = 0.5f;
+            go.AddComponent<Rigidbody>();
+            var entity = go.AddComponent<GameEntity>();
+            entity.Team = PlayerType.P4;
+            entity.Speed = 10;
+            entity.MaxSpeed = 5;
+            go.AddComponent<Gravity>();
+            go.AddComponent<CollisionCallback>();
+            return go.AddComponent<Controller>();
+        }
+
+        static Component Bumper(GameObject go, string type) =>
+            go.Add("Assets.Scripts.Entities.Enemy." + type).Set("MaxForce", 30f).Set("MinForce", 5f).Set("bumperForce", 1.5f)
+                .Set("ContactAudioClip", Clip("Bump")).Set("bumper", go.GetComponent<MeshRenderer>());
+
+        // A grid of tiles that rise and sink by turns, as the patterns say; Grid's size is the patterns' (rows, columns).
+        static void ClickClack(string id, Action<GameObject> provider)
+        {
+            var go = Block(id, "Obstacles", All, null, false, "Medium");
+            var box = go.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.25f, 0);
+            box.size = new Vector3(4, 0.5f, 4);
+            var grid = go.AddComponent<Grid>();
+            grid.Width = grid.Height = 2;
+            go.Add("Assets.Scripts.enemy.ClickClackGrid").Set("clickInterval", 1f).Set("patterns", new[] { "XO\nOX", "OX\nXO" });
+            provider(go);
+            Finish(go);
+        }
+
+        static GameObject Tile(string material)
+        {
+            var tile = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            tile.name = "Tile";
+            tile.GetComponent<MeshRenderer>().sharedMaterial = Material(material);
+            tile.AddComponent<ClickClack>();
+            tile.AddComponent<Shown>();
+            return tile;
         }
 
         // The hint zones' message: WorldMessage sizes itself from its root's RectTransform, so its canvas is a root of
