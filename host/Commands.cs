@@ -207,6 +207,17 @@ namespace Host
 
         static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
 
+        // A block's moving part or the builder's overlay: where it is, its turn and size, its mesh, speed and cloth.
+        static string Part(GameObject g)
+        {
+            var mesh = g.GetComponent<MeshFilter>() ? g.GetComponent<MeshFilter>().sharedMesh : null;
+            var body = g.GetComponent<Rigidbody>();
+            var cloth = g.GetComponent<Cloth>();
+            return "part " + g.name + " at " + V(g.transform.position) + " turned " + V(g.transform.eulerAngles) + " size " + V(g.transform.lossyScale)
+                   + (mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "") + (body ? " moving " + V(body.velocity) : "")
+                   + (cloth ? cloth.enabled ? " cloth on" : " cloth off" : "");
+        }
+
         // One line for each active object that carries something the player sees; a widget's line holds its labels.
         static void Screen(TextWriter output)
         {
@@ -237,11 +248,7 @@ namespace Host
                 else if (Seen(g, graphic)) line = "image " + g.name;
                 else if (g.CompareTag("Actor") && g.GetComponent<Rigidbody>())
                     line = "ball " + g.name + " at " + V(g.transform.position) + " moving " + V(g.GetComponent<Rigidbody>().velocity);
-                else if (g.GetComponent<Shown>() && !graphic || g.layer == LayerMask.NameToLayer("InGameEditor"))
-                    line = "part " + g.name + " at " + V(g.transform.position) + " turned " + V(g.transform.eulerAngles) + " size " + V(g.transform.lossyScale)
-                           + (g.GetComponent<MeshFilter>() && g.GetComponent<MeshFilter>().sharedMesh?.vertexCount > 0 ? " mesh " + V(g.GetComponent<MeshFilter>().sharedMesh.bounds.size) : "")
-                           + (g.GetComponent<Rigidbody>() ? " moving " + V(g.GetComponent<Rigidbody>().velocity) : "")
-                           + (g.GetComponent<Cloth>() ? g.GetComponent<Cloth>().enabled ? " cloth on" : " cloth off" : "");
+                else if (g.GetComponent<Shown>() && !graphic || g.layer == LayerMask.NameToLayer("InGameEditor")) line = Part(g);
                 else
                 {
                     if (Shown(g) != null) lines.Add(new KeyValuePair<GameObject, string>(g, "text " + g.name + " " + Shown(g)));
