@@ -466,7 +466,7 @@ namespace Host
             go.AddComponent<SphereCollider>().radius = 0.5f;
             go.AddComponent<Rigidbody>();
             var entity = go.AddComponent<GameEntity>();
-            entity.Team = PlayerType.P4;
+            entity.Team = PlayerType.CPU4;
             entity.Speed = 10;
             entity.MaxSpeed = 5;
             go.AddComponent<Gravity>();
