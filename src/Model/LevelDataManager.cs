@@ -52,6 +52,8 @@ namespace Assets.Scripts.Model {
 
 
             levelStorage.Levels[name].Write(level);
+            Singleton<DataLayer>.Instance.UnlockedLevelsManager[name] = true;
+            Singleton<DataLayer>.Instance.UnlockedLevelsManager.Save();
             return true;
         } 
         

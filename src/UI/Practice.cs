@@ -82,7 +82,7 @@ namespace Assets.Scripts.UI
             foreach (var levelCard in anims)
             {
                 levelCard.Item1.Unlock(
-                        gainUnlock(progress => progress.Unlock[levelCard.Item2], (progress, b) => progress.Unlock[levelCard.Item2] = b));  
+                        gainUnlock(progress => progress.Unlock.TryGetValue(levelCard.Item2, out var unlocked) && unlocked, (progress, b) => progress.Unlock[levelCard.Item2] = b));  
             }
         }
     }

@@ -143,8 +143,8 @@ namespace Assets.Scripts.Builder.InGame
 
             if (name != null) {
                 builder.Level.Value = dataLayer.LevelsData.LoadLevel(name);
-                Singleton<LevelLoader>.Instance.EndLoadingTransition(true);
             }
+            Singleton<LevelLoader>.Instance.EndLoadingTransition(true);
             
 		}
 
