@@ -31,7 +31,7 @@ namespace Assets.Scripts.Builder
         {
             var teleport = this.GetComponent<Teleport>();
 
-            this.Destination = new BlockAttribute<GameObject>(() => teleport.Destination,
+            this.Destination = new BlockAttribute<GameObject>(() => teleport.Destination == defaultGameObjectDoNotSerializeHereAnything ? null : teleport.Destination,
                 value => teleport.Destination = value ?? defaultGameObjectDoNotSerializeHereAnything,
                 "Destination");
 

@@ -1,3 +1,4 @@
+using Assets.Core.Extensions;
 using Assets.Scripts.Builder.Attributes;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,7 +30,7 @@ namespace Assets.Scripts.Builder.Fragment
                 value => this.transform.localPosition = value,
                 "Position");
 
-            this.Rotation = new BlockAttribute<Vector3>(() => this.transform.localRotation.eulerAngles,
+            this.Rotation = new BlockAttribute<Vector3>(() => this.transform.localRotation.eulerAngles.Snap(0.1f, 0.001f, 0f),
                 value => this.transform.localRotation = Quaternion.Euler(value),
                 "Rotation");
 
