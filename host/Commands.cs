@@ -205,6 +205,9 @@ namespace Host
 
         static string Hex(Color c) => string.Concat(new[] { c.r, c.g, c.b }.Select(f => Mathf.RoundToInt(Mathf.Clamp01(f) * 255).ToString("X2")));
 
+        // The picture a button shows (a palette card's rendered preview), by its size.
+        static string Picture(RawImage image) => On(image) && image.texture ? " image " + image.texture.width + "x" + image.texture.height : "";
+
         static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
 
         // A block's moving part or the builder's overlay: where it is, its turn and size, its mesh, speed and cloth.
@@ -244,7 +247,7 @@ namespace Host
                     line = "block " + g.name + (mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "") + (selected.Contains(g) ? " (selected)" : "");
                 }
                 else if (g.GetComponent<Padding>()) line = "panel " + g.name + " at " + V(g.transform.localPosition);
-                else if (Clickable(g)) line = "button " + g.name + (item && item.Selected ? " (selected)" : "");
+                else if (Clickable(g)) line = "button " + g.name + (item && item.Selected ? " (selected)" : "") + Picture(g.GetComponent<RawImage>());
                 else if (Seen(g, graphic)) line = "image " + g.name;
                 else if (g.CompareTag("Actor") && g.GetComponent<Rigidbody>())
                     line = "ball " + g.name + " at " + V(g.transform.position) + " moving " + V(g.GetComponent<Rigidbody>().velocity);

@@ -340,6 +340,12 @@ namespace Host
             var snapshot = preview.AddComponent<LevelPreviewSnapshot>().Set("width", 256).Set("height", 256)
                 .Set("resultWidth", 128).Set("resultHeight", 128);
             Go("Builder", tag: "InGameEditor").AddComponent<BuilderManager>().Set("levelPreviewSnapshot", snapshot);
+            var line = Resources.Prefab(() => Go("Line"));
+            line.AddComponent<MeshFilter>();
+            line.AddComponent<MeshRenderer>().sharedMaterial = Material("Line");
+            var cardCamera = Go("Card Camera").AddComponent<Camera>();
+            cardCamera.orthographic = true;
+            cardCamera.gameObject.AddComponent<RenderMesh>().Set("renderPrefab", line);
             var keyboard = Go("Keyboard").AddComponent<KeyboardListener>();
             keyboard.CameraControls = keyboard.gameObject.AddComponent<CameraControls>();
 
