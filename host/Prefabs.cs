@@ -261,6 +261,7 @@ namespace Host
 
             var blocker = Block("Blocker", "Obstacles", LevelType.Race | LevelType.Arena, null, false, "Medium", "Accent");
             blocker.AddComponent<BoxCollider>();
+            blocker.layer = LayerMask.NameToLayer("Ignore Raycast"); // its moves are cast against its boundaries' layer, not against itself
             blocker.AddComponent<BlockerAi>();
             blocker.AddComponent<BlockerFragment>();
             Finish(blocker);

@@ -368,7 +368,16 @@ namespace Host
             builder.Set("AddCointernButton", Button(ui.transform, "Add Container")).Set("ReplaceToggle", Toggle(ui.transform, "Replace"))
                 .Set("levelSettingsDialog", Panel(ui.transform, "Level Settings", false).AddComponent<LevelSettings>())
                 .Set("dialogPrefab", Prefabs.Dialog);
-            Go("Inspector", ui.transform, "InspectorUi", true).AddComponent<InspectorUi>();
+            var bezierEditor = Resources.Prefab(() =>
+            {
+                var editor = Go("Bezier Editor", rect: true).AddComponent<BezierEditor>();
+                var plot = Go("Plot", editor.transform, rect: true).AddComponent<PlotBezier>();
+                plot.Set("lineRenderer", plot.gameObject.AddComponent<UnityEngine.UI.Extensions.UILineRenderer>());
+                return editor.Set("plotBezier", plot).Set("bezierPointUiPrefab", Go("Bezier Point", rect: true).AddComponent<BezierPointUi>())
+                    .Set("bezierPointUiContainer", Go("Points", editor.transform, rect: true).transform);
+            });
+            Go("Inspector", ui.transform, "InspectorUi", true).AddComponent<InspectorUi>()
+                .Set("bezierEditorPrefab", bezierEditor).Set("selectDialogPrefab", Prefabs.SelectDialog);
             Go("Palette", ui.transform, rect: true).AddComponent<PrefabPalette>();
 
             canvas.gameObject.AddComponent<EditorMenu>().Set("Ui", ui);

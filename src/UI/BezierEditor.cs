@@ -1,3 +1,4 @@
+using System;
 using Assets.Core.Extensions;
 using Assets.Core.Scripts.Util;
 using System.Linq;
@@ -15,6 +16,7 @@ namespace Assets.Scripts.UI
 		private BezierPointUi bezierPointUiPrefab;
 		[SerializeField]
 		private Transform bezierPointUiContainer;
+		public event Action<BezierCurve> OnCurveChanged = changed => { };
 		public BezierCurve Curve
 		{
 			get
@@ -56,11 +58,13 @@ namespace Assets.Scripts.UI
 					{
 						curve[indexCopy] = point;
 						plotBezier.Curve = curve;
+						OnCurveChanged(curve);
 					};
 					curveUiControls.Value = bezierPoint;
 				}
 
 				plotBezier.Curve = curve;
+				OnCurveChanged(curve);
 			}
 		}
 	}

@@ -26,21 +26,23 @@ namespace Assets.Scripts.UI
             {
                 point = value;
                 transform.DestroyChildren();
+                // Named after the curve and the point's place in it (the last one added to the list), e.g. "curveXZ 1 Position".
+                name = gameObject.GetComponentInParent<BezierEditor>().name + " " + transform.parent.childCount;
                 AddField("Position", point.Position, v => point.Position = v);
                 AddField("Handle 1", point.Handle1, v => point.Handle1 = v);
                 AddField("Handle 2", point.Handle2, v => point.Handle2 = v);
-                UiElements.AddField(transform, "Handle Type", point.HandleType.ToString(), text => {
+                UiElements.AddField(transform, name + " Handle Type", point.HandleType.ToString(), text => {
                     point.HandleType = (BezierPoint.HandleTypeEnum) UiElements.Parse(text, point.HandleType);
                     OnValueChanged(Value);
                 });
-                UiElements.AddButton(transform, "Add", () => OnAdd());
-                UiElements.AddButton(transform, "Delete", () => OnDelete());
+                UiElements.AddButton(transform, name + " Add", () => OnAdd());
+                UiElements.AddButton(transform, name + " Delete", () => OnDelete());
             }
         }
 
         private void AddField(string name, Vector3 current, Action<Vector3> set)
         {
-            UiElements.AddField(transform, name, UiElements.Format(current), text => {
+            UiElements.AddField(transform, this.name + " " + name, UiElements.Format(current), text => {
                 set((Vector3) UiElements.Parse(text, current));
                 OnValueChanged(Value);
             });

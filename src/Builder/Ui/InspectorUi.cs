@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.Extensions;
+using Assets.Core.Scripts.Util;
 using Assets.Core.Scripts.Ui.Binding;
 using Assets.Scripts.Builder.Attributes;
 using Assets.Scripts.Builder.Fragment;
 using Assets.Scripts.Lifecycle;
+using Assets.Scripts.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +18,9 @@ namespace Assets.Scripts.Builder.Ui
         private readonly Dictionary<IBlockAttribute, InputField> rows = new Dictionary<IBlockAttribute, InputField>();
         private BuilderManager builder;
         private GameObject selected;
+
+        [SerializeField] private BezierEditor bezierEditorPrefab;
+        [SerializeField] private SelectDialog selectDialogPrefab;
 
         public event Action<GameObject> OnValueChanged = o => { };
 
@@ -73,6 +78,19 @@ namespace Assets.Scripts.Builder.Ui
                 UiElements.AddLabel(transform, fragment.GetType().Name);
                 foreach (var attribute in fragment.Attributes.Where(a => a != null))
                 {
+                    if (attribute.Value is BezierCurve curve)
+                    {
+                        var editor = transform.InstantiateChild(bezierEditorPrefab);
+                        editor.name = attribute.Name;
+                        editor.Curve = curve;
+                        editor.OnCurveChanged += changed => attribute.Value = changed;
+                        continue;
+                    }
+                    if (attribute is BlockAttribute<GameObject> || attribute is BlockAttribute<Collider>)
+                    {
+                        AddTarget(attribute);
+                        continue;
+                    }
                     rows[attribute] = UiElements.AddField(transform, attribute.Name, "", text => {
                         try
                         {
@@ -86,6 +104,22 @@ namespace Assets.Scripts.Builder.Ui
                 }
             }
             Refresh();
+        }
+
+        // A button showing the block the attribute names; it lists the other blocks of the level to point it at.
+        private void AddTarget(IBlockAttribute attribute)
+        {
+            var target = attribute.Value is Collider collider ? collider.gameObject : attribute.Value as GameObject;
+            var button = UiElements.AddButton(transform, attribute.Name, () => {
+                var dialog = Instantiate(selectDialogPrefab);
+                dialog.Value = builder.AllPrefabs.Where(block => block != selected);
+                dialog.OnSelected += block => {
+                    var go = (GameObject) block;
+                    attribute.Value = attribute is BlockAttribute<Collider> ? go.GetComponent<Collider>() : (object) go;
+                    Build();
+                };
+            });
+            button.GetComponentInChildren<Text>().text = attribute.Name + ": " + (target ? target.name : "None");
         }
 
         private void Refresh()

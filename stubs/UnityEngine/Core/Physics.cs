@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): Rigidbody, colliders, collisions, Physics queries and LayerMask (no simulation).
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -147,7 +148,26 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => false;
+        // True when the line enters the bounds of a collider on a layer of the mask (triggers too); as in Unity,
+        // a collider that holds the start is not hit.
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            GameObject.AllLive.Where(g => g.activeInHierarchy && (layerMask & 1 << g.layer) != 0)
+                .SelectMany(g => g.GetComponents<Collider>()).Any(c => Enters(c.bounds, start, end));
+
+        static bool Enters(Bounds b, Vector3 start, Vector3 end)
+        {
+            if (b.Contains(start)) return false;
+            float near = 0, far = 1;
+            for (int i = 0; i < 3; i++)
+            {
+                float d = end[i] - start[i], t0 = (b.min[i] - start[i]) / d, t1 = (b.max[i] - start[i]) / d;
+                if (d == 0 && (start[i] < b.min[i] || start[i] > b.max[i])) return false;
+                if (d == 0) continue;
+                near = Mathf.Max(near, Mathf.Min(t0, t1));
+                far = Mathf.Min(far, Mathf.Max(t0, t1));
+            }
+            return near <= far;
+        }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
             hitInfo = default;
