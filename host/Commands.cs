@@ -169,6 +169,9 @@ namespace Host
 
         static bool Seen(GameObject g, Graphic graphic) => g.GetComponent<Shown>() && On(graphic) && graphic.color.a > 0.01f;
 
+        // The picture an object shows (a palette card's rendered preview), by its size.
+        static string Picture(RawImage image) => On(image) && image.texture ? "image " + image.texture.width + "x" + image.texture.height : null;
+
         static string Shown(GameObject g)
         {
             var text = g.GetComponent<Text>();
@@ -204,9 +207,6 @@ namespace Host
             .GroupBy(f => ((string)f.GetValue(null))[0]).ToDictionary(g => g.Key, g => g.First().Name);
 
         static string Hex(Color c) => string.Concat(new[] { c.r, c.g, c.b }.Select(f => Mathf.RoundToInt(Mathf.Clamp01(f) * 255).ToString("X2")));
-
-        // The picture a button shows (a palette card's rendered preview), by its size.
-        static string Picture(RawImage image) => On(image) && image.texture ? " image " + image.texture.width + "x" + image.texture.height : "";
 
         static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
 
@@ -247,7 +247,7 @@ namespace Host
                     line = "block " + g.name + (mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "") + (selected.Contains(g) ? " (selected)" : "");
                 }
                 else if (g.GetComponent<Padding>()) line = "panel " + g.name + " at " + V(g.transform.localPosition);
-                else if (Clickable(g)) line = "button " + g.name + (item && item.Selected ? " (selected)" : "") + Picture(g.GetComponent<RawImage>());
+                else if (Clickable(g)) line = "button " + g.name + (item && item.Selected ? " (selected)" : "");
                 else if (Seen(g, graphic)) line = "image " + g.name;
                 else if (g.CompareTag("Actor") && g.GetComponent<Rigidbody>())
                     line = "ball " + g.name + " at " + V(g.transform.position) + " moving " + V(g.GetComponent<Rigidbody>().velocity);
@@ -260,6 +260,7 @@ namespace Host
                 var texts = On(input) || On(toggle) ? new List<string>() : Texts(g, used);
                 if (On(toggle)) Texts(g, used);
                 if (Seen(g, graphic)) texts.Insert(0, "#" + Hex(graphic.color));
+                if (Clickable(g) && Picture(g.GetComponent<RawImage>()) != null) texts.Insert(0, Picture(g.GetComponent<RawImage>()));
                 lines.Add(new KeyValuePair<GameObject, string>(null, texts.Count == 0 ? line : line + " " + string.Join(" ", texts)));
             }
             foreach (var pair in lines.Where(p => p.Key == null || !used.Contains(p.Key)))

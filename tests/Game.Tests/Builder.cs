@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets.Core.Scripts.Util;
+using Assets.Scripts.enemy.AI;
+using Assets.Scripts.Entities.Procedural;
+using Assets.Scripts.Lifecycle;
+using Assets.Scripts.Logic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The level builder and user levels, driven as the player drives the host (issue 13).
+    public class Builder : GameTest
+    {
+        // Build → New → Start, Floor, End → Edit: Race, "My Track" → Close → Save.
+        void MakeMyTrack(params string[] more)
+        {
+            Boot();
+            Run("click Build", "frames 5", "click New", "frames 3", "click \"Add Start\"", "click \"Add Floor\"", "click \"Add End\"",
+                "click Edit", "frames 3", "type LevelType Race", "type Name My Track", "click Close", "frames 3", "click Save", "frames 5");
+            Run(more);
+        }
+
+        static string Editing => BuilderManager.Instance.Level.Value?.Name;
+
+        static Vector3 MeshSize(string block) => GameObject.Find(block).GetComponent<MeshFilter>().sharedMesh.bounds.size;
+
+        [Fact]
+        public void UserLevelReopensFromBuildLoadAndPlayTest()
+        {
+            MakeMyTrack("click Menu", "frames 30", "click Build", "frames 5");
+            Assert.Equal("My Track", Editing);
+            Run("click New", "frames 3", "click Load", "frames 2");
+            Assert.Contains("button My Track \"My Track\"", Screen);
+            Run("click \"My Track\"", "frames 3", "click Action2", "frames 3");
+            Assert.Equal("My Track", Editing);
+            Run("click Play", "frames 400", "click Pause", "frames 2", "click Edit", "frames 30");
+            Assert.Equal("Editor", SceneManager.GetActiveScene().name);
+            Assert.Equal("My Track", Editing);
+        }
+
+        [Fact]
+        public void BuildOnFreshDataShowsBuilderNotLoadingScreen()
+        {
+            Boot();
+            Run("click Build", "frames 60");
+            Assert.Null(Editing);
+            Assert.DoesNotContain("Loading Info", Screen);
+            Assert.Contains("button New \"NEW\"", Screen);
+        }
+
+        [Fact]
+        public void PracticeListsNewUserLevelUnlockedInSameRun()
+        {
+            MakeMyTrack("click Menu", "frames 30", "click Play", "click Practice", "frames 60");
+            Assert.Contains("button LevelCard(Clone) \"MY TRACK\"\n", Screen.Replace("\r", ""));
+            Assert.DoesNotContain("KeyNotFoundException", Log.ToString());
+            Run("click \"MY TRACK\"", "frames 500", "touch \"Player 1\" End", "frames 60");
+            Assert.Equal(State.Win, RaceState);
+            Assert.Contains("\"RACE FINISHED\"", Screen);
+        }
+
+        // A rotation drifts through Euler angles and a teleport's own exit got a new guid at each save:
+        // neither may read as a change; a real change still asks.
+        [Fact]
+        public void LeavingRightAfterSaveAsksNothingButAChangeAsks()
+        {
+            MakeMyTrack("type Rotation 10,20,30", "click \"Add Teleport\"", "type Rotation 0,180,0", "click Save", "frames 5");
+            Run("click Menu", "frames 2");
+            Assert.DoesNotContain("UNSAVE CHANGES", Screen);
+            Run("frames 30", "click Build", "frames 5", "type Position 1,0,0", "click Menu", "frames 2");
+            Assert.Contains("\"UNSAVE CHANGES\"", Screen);
+            Assert.Equal("Editor", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void PaletteCardsShowRenderedPreviews()
+        {
+            Boot();
+            Run("click Build", "frames 5", "click New", "frames 3");
+            var cards = Screen.Split('\n').Where(l => l.StartsWith("button Add ") && !l.StartsWith("button Add Container")).ToList();
+            Assert.Contains(cards, l => l.StartsWith("button Add Floor image 128x128"));
+            Assert.All(cards, l => Assert.Contains(" image 128x128 ", l));
+        }
+
+        [Fact]
+        public void BezierEditorAddsChangesAndDeletesRailPoints()
+        {
+            Boot();
+            Run("click Build", "frames 5", "click New", "frames 3", "click \"Add ProceduralRail\"", "frames 2");
+            var rail = Object.FindObjectOfType<ProceduralRail>();
+            var before = MeshSize("ProceduralRail");
+            Run("type \"curveXZ 2 Position\" 3,1,0");
+            var changed = MeshSize("ProceduralRail");
+            Assert.NotEqual(before, changed);
+            Run("click \"curveXZ 2 Add\"", "type \"curveXZ 3 Position\" 3,4,0");
+            Assert.Equal(3, rail.curveXZ.pointCount);
+            Assert.NotEqual(changed, MeshSize("ProceduralRail"));
+            Run("click \"curveXZ 3 Delete\"");
+            Assert.Equal(new[] { Vector3.zero, new Vector3(3, 1, 0) }, rail.curveXZ.Points.Select(p => p.Position));
+            Assert.Equal(changed, MeshSize("ProceduralRail"));
+            Assert.Contains("input curveXZ 2 Position \"3,1,0\"", Screen);
+        }
+
+        // The boundaries are saved as the other block's guid and found again in play; the blocker's moves stay inside.
+        [Fact]
+        public void BlockerBoundariesPointAtAnotherBlockAndHoldIt()
+        {
+            MakeMyTrack("click \"Add SpeedUp\"", "type Position 6,0,6", "type Scale 2,1,2", "click \"Add Blocker\"", "type Position 6,0.5,6",
+                "click Boundaries", "frames 1");
+            Assert.Contains("button SpeedUp (UnityEngine.GameObject)", Screen);
+            Run("click \"SpeedUp (UnityEngine.GameObject)\"", "frames 1");
+            Assert.Contains("button Boundaries \"Boundaries: SpeedUp\"", Screen);
+            Run("click Save", "frames 5", "click Play", "frames 300");
+            var blocker = Object.FindObjectOfType<BlockerAi>();
+            Assert.Equal("SpeedUp", blocker.Boundaries.name);
+            var area = blocker.Boundaries.bounds;
+            var seen = new HashSet<Vector3>();
+            for (int i = 0; i < 40; i++)
+            {
+                Run("frames 30");
+                Assert.True(area.Contains(blocker.transform.position), blocker.transform.position + " left " + area);
+                seen.Add(blocker.transform.position);
+            }
+            Assert.True(seen.Count > 5);
+        }
+    }
+}
