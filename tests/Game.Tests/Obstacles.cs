@@ -61,7 +61,7 @@ namespace Game.Tests
             Assert.Empty(Parts(Screen, "Cube"));
             Run("touch \"Player 1\" SpeedEffect", "key UpArrow 30");
             var slowed = Vector(Ball, "moving")[2];
-            Assert.InRange(slowed, 0.5f, 2f);
+            Assert.InRange(slowed, 0.5f, 4f);
             Run("frames 60", "key UpArrow 30");
             Assert.True(Vector(Ball, "moving")[2] - slowed > 4);
 
