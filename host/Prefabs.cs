@@ -267,19 +267,8 @@ namespace Host
             Finish(blocker);
 
             var eightBall = Block("EightBall", "Obstacles", LevelType.Race | LevelType.Arena, null, false, "Medium");
-            var enemy = Go("Eight Ball", eightBall.transform);
+            var enemy = Roller("Eight Ball", eightBall.transform).gameObject;
             enemy.transform.localPosition = new Vector3(2, 0.5f, 0);
-            enemy.AddComponent<SphereCollider>().radius = 0.5f;
-            enemy.AddComponent<Rigidbody>();
-            enemy.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Eight Ball" };
-            enemy.AddComponent<MeshRenderer>().sharedMaterial = Material("Accent");
-            var enemyEntity = enemy.AddComponent<GameEntity>();
-            enemyEntity.Team = PlayerType.CPU4;
-            enemyEntity.Speed = 10;
-            enemyEntity.MaxSpeed = 5;
-            enemy.AddComponent<Gravity>();
-            enemy.AddComponent<CollisionCallback>();
-            enemy.AddComponent<Ball>();
             var eyes = Go("Eyes", enemy.transform).AddComponent<SphereCollider>();
             eyes.isTrigger = true;
             var patrol = enemy.AddComponent<PatrolAi>().Set("center", eightBall.transform).Set("Eyes", eyes).Set("PatrolSpeedMultiplier", 0.5f);
@@ -460,7 +449,7 @@ namespace Host
             return go;
         }
 
-        // A rolling enemy ball, built as the eight ball is; Controller steers its Ball.
+        // A rolling enemy ball of the computer team CPU4; Controller steers its Ball.
         static Controller Roller(string name, Transform parent = null)
         {
             var go = Part(name, parent, "Accent");
