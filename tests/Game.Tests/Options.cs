@@ -35,7 +35,9 @@ namespace Game.Tests
         public void RemappedKeyDrivesTheBall()
         {
             Boot();
-            Run("click Settings", "frames 3", "click Controls", "frames 3", "click W", "key I 2");
+            Run("click Settings", "frames 3", "click Controls", "frames 3", "click W");
+            Assert.Equal("button Mapping(Clone) (selected) \"W\"", Assert.Single(Screen.Split('\n'), l => l.Contains("(selected)") && l.Contains("Mapping")));
+            Run("key I 2");
             Assert.Contains("button Mapping(Clone) \"I\"", Screen);
             Assert.DoesNotContain("W", Keys("P1"));
             Run("click Back", "click Back");

@@ -110,7 +110,7 @@ namespace Assets.Core.Scripts.Ui.Components
 
         private static bool same(object a, object b)
         {
-            return Equals(a, b) || a != null && b != null && a.ToString() == b.ToString();
+            return Equals(a, b) || a != null && b != null && a.ToString() == b.ToString() && a.ToString() != a.GetType().ToString();
         }
     }
 }
