@@ -172,6 +172,13 @@ namespace Host
         // The picture an object shows (a palette card's rendered preview), by its size.
         static string Picture(RawImage image) => On(image) && image.texture ? "image " + image.texture.width + "x" + image.texture.height : null;
 
+        // The size of the mesh an object shows, if it has one.
+        static string MeshSize(GameObject g)
+        {
+            var mesh = g.GetComponent<MeshFilter>() ? g.GetComponent<MeshFilter>().sharedMesh : null;
+            return mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "";
+        }
+
         static string Shown(GameObject g)
         {
             var text = g.GetComponent<Text>();
@@ -213,11 +220,10 @@ namespace Host
         // A block's moving part or the builder's overlay: where it is, its turn and size, its mesh, speed and cloth.
         static string Part(GameObject g)
         {
-            var mesh = g.GetComponent<MeshFilter>() ? g.GetComponent<MeshFilter>().sharedMesh : null;
             var body = g.GetComponent<Rigidbody>();
             var cloth = g.GetComponent<Cloth>();
             return "part " + g.name + " at " + V(g.transform.position) + " turned " + V(g.transform.eulerAngles) + " size " + V(g.transform.lossyScale)
-                   + (mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "") + (body ? " moving " + V(body.velocity) : "")
+                   + MeshSize(g) + (body ? " moving " + V(body.velocity) : "")
                    + (cloth ? cloth.enabled ? " cloth on" : " cloth off" : "");
         }
 
@@ -241,11 +247,7 @@ namespace Host
                 else if (On(g.GetComponent<Toggle>())) line = "toggle " + g.name + (g.GetComponent<Toggle>().isOn ? " on" : " off");
                 else if (On(g.GetComponent<Slider>())) line = "slider " + g.name + " " + g.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture);
                 else if (g.GetComponent<Switchbox>()) line = "switch " + g.name;
-                else if (handler && handler.Selecatable)
-                {
-                    var mesh = g.GetComponent<MeshFilter>() ? g.GetComponent<MeshFilter>().sharedMesh : null;
-                    line = "block " + g.name + (mesh && mesh.vertexCount > 0 ? " mesh " + V(mesh.bounds.size) : "") + (selected.Contains(g) ? " (selected)" : "");
-                }
+                else if (handler && handler.Selecatable) line = "block " + g.name + MeshSize(g) + (selected.Contains(g) ? " (selected)" : "");
                 else if (g.GetComponent<Padding>()) line = "panel " + g.name + " at " + V(g.transform.localPosition);
                 else if (Clickable(g)) line = "button " + g.name + (item && item.Selected ? " (selected)" : "");
                 else if (Seen(g, graphic)) line = "image " + g.name;
@@ -260,7 +262,8 @@ namespace Host
                 var texts = On(input) || On(toggle) ? new List<string>() : Texts(g, used);
                 if (On(toggle)) Texts(g, used);
                 if (Seen(g, graphic)) texts.Insert(0, "#" + Hex(graphic.color));
-                if (Clickable(g) && Picture(g.GetComponent<RawImage>()) != null) texts.Insert(0, Picture(g.GetComponent<RawImage>()));
+                var picture = Clickable(g) ? Picture(g.GetComponent<RawImage>()) : null;
+                if (picture != null) texts.Insert(0, picture);
                 lines.Add(new KeyValuePair<GameObject, string>(null, texts.Count == 0 ? line : line + " " + string.Join(" ", texts)));
             }
             foreach (var pair in lines.Where(p => p.Key == null || !used.Contains(p.Key)))
