@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Assets.Core.Scripts.Util;
@@ -103,6 +104,26 @@ namespace Game.Tests
             Assert.Equal(new[] { Vector3.zero, new Vector3(3, 1, 0) }, rail.curveXZ.Points.Select(p => p.Position));
             Assert.Equal(changed, MeshSize("ProceduralRail"));
             Assert.Contains("input curveXZ 2 Position \"3,1,0\"", Screen);
+        }
+
+        // Saved under a comma-decimal culture, a level reads back its fractional positions, vectors, floats and curves.
+        [Fact]
+        public void FractionalValuesReadBackUnderCommaDecimalCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                MakeMyTrack("click \"Add ProceduralSlideStraight\"", "frames 2", "type Position 1.5,0.25,2", "type uvScale 1.5,2.5",
+                    "type slope 0.25", "type heightOffset 0.5,1.5,2.5,3.5", "click Save", "frames 5", "click Menu", "frames 30", "click Build", "frames 5");
+                var slide = Object.FindObjectOfType<ProceduralSlideStraight>();
+                Assert.Equal(new Vector3(1.5f, 0.25f, 2), slide.transform.localPosition);
+                Assert.Equal(new Vector2(1.5f, 2.5f), slide.uvScale);
+                Assert.Equal(0.25f, slide.slope);
+                Assert.Equal(new Vector4(0.5f, 1.5f, 2.5f, 3.5f), slide.heightOffset);
+                Assert.Equal(new Vector3(0, 0.5f, 0), slide.heightProfile.Points[0].Position);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         // The boundaries are saved as the other block's guid and found again in play; the blocker's moves stay inside.

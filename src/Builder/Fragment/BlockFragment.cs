@@ -90,7 +90,7 @@ namespace Assets.Scripts.Builder.Fragment
         {
             public string Serialize(object value, MapSerializer serializer)
             {
-                return ((float) value).ToString();
+                return FormattableString.Invariant($"{(float) value}");
             }
 
             public object Deserialize(string value, MapDeserializer deserializer)
@@ -146,7 +146,7 @@ namespace Assets.Scripts.Builder.Fragment
             public string Serialize(object value, MapSerializer serializer)
             {
                 var vec = (Vector2) value;
-                return vec.x + "," + vec.y;
+                return FormattableString.Invariant($"{vec.x},{vec.y}");
             }
 
             public object Deserialize(string value, MapDeserializer deserializer)
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Builder.Fragment
 
             public static string SerializeVector3(Vector3 vec)
             {
-                return vec.x + "," + vec.y + "," + vec.z;
+                return FormattableString.Invariant($"{vec.x},{vec.y},{vec.z}");
             }
 
 
@@ -198,7 +198,7 @@ namespace Assets.Scripts.Builder.Fragment
             public string Serialize(object value, MapSerializer serializer)
             {
                 var vec = (Vector4) value;
-                return vec.x + "," + vec.y + "," + vec.z + "," + vec.w;
+                return FormattableString.Invariant($"{vec.x},{vec.y},{vec.z},{vec.w}");
             }
 
             public object Deserialize(string value, MapDeserializer deserializer)
