@@ -39,7 +39,7 @@ namespace Assets.Scripts.LevelEditor {
 						break;
 					case KeyCode.E:
 						if((current.modifiers & EventModifiers.Control) != 0) {
-							Block c =  BuilderManager.Instance.SelectedPrefab?.Value.GetComponent<Block>();
+							Block c =  BuilderManager.Instance.SelectedPrefab?.Value ? BuilderManager.Instance.SelectedPrefab.Value.GetComponent<Block>() : null;
 							if (c && c.Group) {
 								BuilderManager.Instance.LoadSection(c.ID);
 							}

@@ -126,6 +126,18 @@ namespace Game.Tests
             finally { CultureInfo.CurrentCulture = culture; }
         }
 
+        // Ctrl+E opens the selected section; with nothing selected it does nothing.
+        [Fact]
+        public void CtrlEWithNothingSelectedDoesNothing()
+        {
+            Boot();
+            Run("click Build", "frames 5", "click New", "frames 3");
+            Input.Hold(KeyCode.LeftControl, 2);
+            Input.Hold(KeyCode.E, 1);
+            Run("frames 2");
+            Assert.DoesNotContain("Exception", Log.ToString());
+        }
+
         // The boundaries are saved as the other block's guid and found again in play; the blocker's moves stay inside.
         [Fact]
         public void BlockerBoundariesPointAtAnotherBlockAndHoldIt()
