@@ -14,7 +14,7 @@ namespace Assets.Scripts.LevelEditor {
 			var current = new Event();
 			while (Event.PopEvent(current)) { 
 				if(current.type == EventType.KeyUp) {
-					return;
+					continue;
 				}
 				switch (current.keyCode) {
 					case KeyCode.W:
