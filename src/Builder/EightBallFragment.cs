@@ -29,7 +29,7 @@ namespace Assets.Scripts.Builder {
         }
 
         void Awake() {
-            var ball = target ?? GetComponent<PatrolAi>();
+            var ball = target ? target : GetComponent<PatrolAi>();
 
             patrol = new BlockAttribute<float>(() => ball.PatrolRadius, f => ball.PatrolRadius = f, "Patrol Radius");
             idle = new BlockAttribute<float>(() => ball.IdleRadius, f => ball.IdleRadius = f, "Idle Radius");
