@@ -128,7 +128,7 @@ namespace Assets.Scripts.Builder.Serialization
             hashCode = (hashCode * 397) ^ Rotation.GetHashCode();
             hashCode = (hashCode * 397) ^ Scale.GetHashCode();
             hashCode = (hashCode * 397) ^ (ID == null ? 0 : ID.GetHashCode());
-            hashCode = (hashCode * 397) ^ Attributes.GetHashCode();
+            hashCode = (hashCode * 397) ^ Attributes.Aggregate(0, (hash, pair) => hash ^ ((pair.Key.GetHashCode() * 397) ^ (pair.Value == null ? 0 : pair.Value.GetHashCode())));
             return hashCode;
         }
 
