@@ -24,6 +24,7 @@ namespace Assets.Scripts.Builder
                     var serializer = new MapSerializer(guidManager);
                     var deserializedGameObject = mapDeserializer.BuildLevel(level.BlockGroups, groups.Value, null, RegisterStrategy.WithSameIds);
                     var treeNode = serializer.GetNodes(deserializedGameObject);
+                    DestroyImmediate(deserializedGameObject);
 
                     level.BlockGroups[groups.Key] = treeNode;
                 }

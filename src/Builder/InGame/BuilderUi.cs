@@ -151,6 +151,8 @@ namespace Assets.Scripts.Builder.InGame
 
         private void PlayeLevel()
         {
+            if (builder.Level.Value == null)
+                return;
             Singleton<LevelLoader>.Instance
 	            .LoadLevel(builder
 		            .Level.Value.Name, new GameplaySettings(GameplayType.CustomRace, PlayerType.P1));
