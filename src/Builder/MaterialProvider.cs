@@ -45,7 +45,9 @@ namespace Assets.Scripts.Builder {
                     Accent.SetColor("_EmissionColor", col);
                     break;
                 case "title":
+                    UnityEngine.Object.Destroy(Floor.mainTexture);
                     Floor.mainTexture = GenTexture(col);
+                    UnityEngine.Object.Destroy(FloorAlt.mainTexture);
                     FloorAlt.mainTexture = GenTexture(col,true);
                     break;
                 case "background":

@@ -67,6 +67,7 @@ namespace Assets.Scripts.LevelEditor {
 			nTex.ReadPixels(new Rect(0, 0, newWidth, newHeight), 0, 0);
 			nTex.Apply();
 			RenderTexture.active = null;
+			RenderTexture.ReleaseTemporary(rt);
 			return nTex;
 		}
 	}

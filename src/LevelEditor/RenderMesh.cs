@@ -30,6 +30,7 @@ namespace Assets.Scripts.LevelEditor
 		{
 			if (Camera.targetTexture == null || Camera.targetTexture.width != job.Payload.Width || Camera.targetTexture.height != job.Payload.Height)
 			{
+				Destroy(Camera.targetTexture);
 				Camera.targetTexture = new RenderTexture(Math.Max(job.Payload.Width, 1), Math.Max(job.Payload.Height, 1), 24);
 			}
 			job.Payload.GameObject.SetActive(false);

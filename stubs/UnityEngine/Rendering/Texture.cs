@@ -84,6 +84,8 @@ namespace UnityEngine
             rt.Fill(Color.clear);
             return rt;
         }
+
+        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null && !pool.Contains(temp)) pool.Add(temp); }
     }
 
     public static class ImageConversion
