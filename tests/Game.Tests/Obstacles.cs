@@ -9,14 +9,15 @@ namespace Game.Tests
     // The obstacles, enemies and effects on their blocks: placed in the builder, saved, raced after a restart.
     public class Obstacles : GameTest
     {
-        // Builds a race level of these blocks in the builder, saves it, restarts the game and races it in practice.
+        // Builds a race level of these blocks in the builder (a "type" line sets the block before it), saves it,
+        // restarts the game and races it in practice.
         void Race(params string[] blocks)
         {
             Boot();
             Run("click Build", "frames 5", "click New", "frames 3", "click Edit", "frames 3", "type LevelType Race", "click Close",
                 "frames 3", "click Add Start", "click Save", "frames 5");
-            Run(blocks.Select(b => "click Add " + b).Concat(new[] { "click Save", "frames 5" }).ToArray());
-            Assert.Equal(new[] { "Start" }.Concat(blocks),
+            Run(blocks.Select(b => b.StartsWith("type ") ? b : "click Add " + b).Concat(new[] { "click Save", "frames 5" }).ToArray());
+            Assert.Equal(new[] { "Start" }.Concat(blocks.Where(b => !b.StartsWith("type "))),
                 DataLayer.Instance.LevelsData.LoadLevel("Level").BlockGroups["root"].Children.Select(c => c.Item.ID));
             Reboot();
             Run("click Play", "click Practice", "frames 3", "click LEVEL", "frames 500");
@@ -79,6 +80,15 @@ namespace Game.Tests
             Assert.Equal(1, Vector(Part(screen, "Spike"), "size")[1], 3);
             Assert.Contains("image Ring #FFFFFF", screen);
             Assert.DoesNotContain("Exception", Log.ToString());
+        }
+
+        // A slime fenced too tightly for any step stays where it is, and the race goes on.
+        [Fact]
+        public void SlimeFencedTighterThanItsStepStaysPut()
+        {
+            Race("Slime", "type Scale 0.2,1,0.2");
+            Run("frames 120");
+            Assert.Equal(new[] { 0f, 0.5f, 0 }, Vector(Part(Screen, "Blob"), "at"));
         }
 
         // The builder outlines the speed effect's collider; the outline is the editor's only.

@@ -75,13 +75,16 @@ namespace Assets.Scripts.enemy.AI
             yield return new WaitForSeconds(Duration);
 
             var targetPosition = Vector3.zero;
+            var tries = 0;
             do
             {
                 Direction = Quaternion.AngleAxis((UnityEngine.Random.value - 0.5f) * RotationSpace, Vector3.up) * Direction;
 
                 targetPosition = transform.position + Direction;
 
-            } while (!Fencing.bounds.Contains(targetPosition));
+            } while (!Fencing.bounds.Contains(targetPosition) && ++tries < 360);
+
+            if (tries == 360) targetPosition = transform.position; // no step lands inside the fence: stay
 
             transform.DOMove(targetPosition, 2).SetEase(Ease.InOutCubic);
             
