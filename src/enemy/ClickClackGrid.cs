@@ -42,6 +42,7 @@ namespace Assets.Scripts.enemy {
             for (int x = 0; x < grid.Elements.GetLength(0); x++)
             for (int y = 0; y < grid.Elements.GetLength(1); y++)
             {
+                if (grid.Elements[x, y] == null) continue; // masked off by the grid
                 grid.Elements[x, y].GetComponent<ClickClack>().setState(pattern[x, y]);
             }
         }
