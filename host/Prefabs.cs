@@ -475,8 +475,7 @@ namespace Host
             var box = go.AddComponent<BoxCollider>();
             box.center = new Vector3(0, -0.25f, 0);
             box.size = new Vector3(4, 0.5f, 4);
-            var grid = go.AddComponent<Grid>();
-            grid.Width = grid.Height = 2;
+            go.AddComponent<Grid>();
             go.Add("Assets.Scripts.enemy.ClickClackGrid").Set("clickInterval", 1f).Set("patterns", new[] { "XO\nOX", "OX\nXO" });
             provider(go);
             Finish(go);

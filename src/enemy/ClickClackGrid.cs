@@ -10,6 +10,7 @@ namespace Assets.Scripts.enemy {
     [RequireComponent(typeof(BoxCollider))]
     [RequireComponent(typeof(Grid))]
     
+    [DefaultExecutionOrder(-1)] // sets the Grid's size before the Grid's Awake builds it
     class ClickClackGrid : MonoBehaviour
     {
         public float clickInterval;

@@ -79,9 +79,11 @@ namespace UnityEngine
         static void ActivateOne(GameObject g)
         {
             if (g.destroyed || g.dying || g.isAsset || !g.activeInHierarchy) return;
-            foreach (var mb in g.components.OfType<MonoBehaviour>().ToArray())
+            foreach (var mb in g.components.OfType<MonoBehaviour>().OrderBy(ExecutionOrder).ToArray())
                 if (!mb.destroyed && g.activeInHierarchy) Wake(mb);
         }
+
+        static int ExecutionOrder(MonoBehaviour mb) => mb.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
 
         internal static void Activate(GameObject g)
         {
