@@ -32,6 +32,7 @@ namespace Assets.Scripts.Entities.Ball
     void Update()
     {
       List<Vector3> playerPositions = this.players.Where(p => p.Alive).Select(p => p.transform.position).ToList();
+      if (playerPositions.Count == 0) return; // all dead: the camera waits where it is
 
       Vector3 centerPoint = playerPositions.Aggregate((p1, p2) => p1 + p2) / playerPositions.Count;
 
