@@ -50,6 +50,10 @@ namespace Assets.Scripts.Entities
 
         private void OnUp()
         {
+            // the target left before the descent ended: let it go, as FinishDescent does, before the rewind destroys the platform
+            target.GetComponent<Rigidbody>().isKinematic = false;
+            target.GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Interpolate;
+            target.transform.SetParent(parent);
             tweener.PlayBackwards();
         }
 
