@@ -1,7 +1,9 @@
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Assets.Scripts.Entities.Player;
 using Assets.Scripts.Model;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -43,6 +45,7 @@ namespace Game.Tests
             Assert.NotEmpty(Parts(after, "Shot(Clone)"));
             Assert.All(Parts(after, "Shot(Clone)"), l => Assert.Equal(new[] { 0f, 0, 5 }, Vector(l, "moving")));
             Assert.NotEqual(Parts(before, "Shot(Clone)"), Parts(after, "Shot(Clone)"));
+            Assert.All(Object.FindObjectsOfType<TransformMoveable>().GroupBy(m => m.gameObject), shot => Assert.Single(shot));
             Assert.Contains(Parts(after, "Boulder Ball(Clone)"), l => Vector(l, "moving")[2] < 0);
             Assert.NotEmpty(Parts(after, "Slime Drop(Clone)"));
             Assert.NotEqual(Vector(Part(before, "Blob"), "at"), Vector(Part(after, "Blob"), "at"));

@@ -17,7 +17,8 @@ namespace Assets.Scripts.Entities.Enemy
 
         private void Initialize(Transform emitted)
         {
-            emitted.gameObject.AddComponent<TransformMoveable>();
+            if (emitted.GetComponent<TransformMoveable>() == null) // a pooled instance has it from its first emission
+                emitted.gameObject.AddComponent<TransformMoveable>();
             emitted.GetComponent<Controller>().Direction = Direction;
             emitted.GetComponent<TransformMoveable>().Speed = Speed;
         }
