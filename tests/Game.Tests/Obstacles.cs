@@ -54,6 +54,9 @@ namespace Game.Tests
             Assert.NotEqual(Vector(Part(before, "Pin"), "size"), Vector(Part(after, "Pin"), "size"));
             Assert.NotEqual(Vector(Part(before, "Rotating"), "turned"), Vector(Part(after, "Rotating"), "turned"));
             Assert.NotEqual(Vector(Part(before, "Oscillating"), "at"), Vector(Part(after, "Oscillating"), "at"));
+            var heights = Enumerable.Range(0, 12).Select(_ => Vector(Part(Run("frames 10", "screen"), "Oscillating"), "at")[1]).ToList();
+            Assert.InRange(heights.Min(), -1f, -0.9f);
+            Assert.InRange(heights.Max(), 0.9f, 1f);
             Assert.EndsWith("cloth on", Part(after, "Cloth"));
             Assert.DoesNotContain("Exception", Log.ToString());
         }

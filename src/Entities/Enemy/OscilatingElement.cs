@@ -13,7 +13,7 @@ namespace Assets.Scripts.Entities.Enemy
         void Start()
         {
             transform.AddY(-Offset);
-            transform.DOMoveY(Offset * 2, Time)
+            transform.DOMoveY(transform.position.y + Offset * 2, Time)
                 .SetEase(Ease.InOutCubic)
                 .SetLoops(-1, LoopType.Yoyo)
                 .SetDelay(Delay);
