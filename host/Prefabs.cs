@@ -135,6 +135,7 @@ namespace Host
                 .Set("lineC", Go("Line C", struggling.transform, rect: true).transform);
 
             var ball = Go("Ball", tag: "Actor");
+            ball.layer = LayerMask.NameToLayer("Ball"); // the balls' own layer, which the struggling check's linecast leaves out
             ball.AddComponent<SphereCollider>().radius = 0.5f;
             ball.AddComponent<Rigidbody>();
             ball.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Ball" };

@@ -88,6 +88,18 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
+        // A ball pushed against a wall is held by it, not struggling; pushed the other way without moving, it struggles.
+        [Fact]
+        public void BallPushingAWallIsNotStruggling()
+        {
+            Race("Floor", "type Position 0,0.5,0.75", "type Rotation 90,0,0");
+            var struggling = GameObject.Find("Struggling(Clone)").GetComponent<CanvasGroup>();
+            Run("key UpArrow 120");
+            Assert.Equal(0, struggling.alpha);
+            Run("key DownArrow 120");
+            Assert.Equal(1, struggling.alpha);
+        }
+
         // A slime fenced too tightly for any step stays where it is, and the race goes on.
         [Fact]
         public void SlimeFencedTighterThanItsStepStaysPut()

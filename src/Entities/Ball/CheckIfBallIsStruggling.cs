@@ -60,7 +60,7 @@ namespace Assets.Scripts.Entities.Ball
             var radius = ball.GetComponent<SphereCollider>().radius;
             var multFactor = ball.transform.localScale.x;
             var wallVector = dir * (radius * multFactor + 1e-05f);
-            var touching = Physics.Linecast(ball.transform.position, ball.transform.position + wallVector, ~ball.gameObject.layer);
+            var touching = Physics.Linecast(ball.transform.position, ball.transform.position + wallVector, ~(1 << ball.gameObject.layer));
 
 
             buffer[frame++ % bufferLength] = new Data(ball.transform.position.Distance(lastPosition),

@@ -135,7 +135,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "InGameEditor" };
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "InGameEditor", "Ball" };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
     }
 
