@@ -164,6 +164,9 @@ namespace Game.Tests
             Assert.NotNull(block.GetComponent<MeshCollider>());
             var node = BuilderManager.Instance.Seriliazer.GetNodes(BuilderManager.Instance.gameObject);
             Assert.Equal("2", node.AllChildren.Single().Item.Attributes["height"]);
+            Run("type slope 0", "frames 2");
+            var box = block.GetComponent<BoxCollider>();
+            Assert.Equal(block.GetComponent<MeshFilter>().sharedMesh.bounds, new Bounds(box.center, box.size));
         }
 
         [Fact]

@@ -145,8 +145,8 @@ namespace Assets.Scripts.Entities.Procedural
             else
             {
                 var boxCollider = this.gameObject.AddComponent<BoxCollider>();
-                boxCollider.center = new Vector3(1f, -1f, -1f) / 2f;
-                boxCollider.size = new Vector3(1f, 1f, 1f);
+                boxCollider.center = new Vector3(1f, -height, -1f) / 2f;
+                boxCollider.size = new Vector3(1f, height, 1f);
             }
 
             var meshFilter = GetComponent<MeshFilter>();
