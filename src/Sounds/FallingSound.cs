@@ -54,6 +54,7 @@ namespace Assets.Scripts.Sounds
 				{
           transition.PlayForward();
 				}
+				Volume = _volume; // the falling speed keeps changing after the fade-in
 
 				if (!audioSource.isPlaying)
 				{

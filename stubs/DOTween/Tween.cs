@@ -20,7 +20,7 @@ namespace DG.Tweening
         public bool IsPlaying() { return active && playing; }
         public float Duration(bool includeLoops = true) { return !includeLoops ? duration : loops < 0 ? float.PositiveInfinity : duration * loops; }
 
-        public void PlayForward() { if (active) { backwards = false; playing = true; } }
+        public void PlayForward() { if (active) { backwards = false; playing |= !complete; } } // a complete tween stays at its end
         public void PlayBackwards() { if (active) { backwards = true; playing = true; } }
         public void Complete() { if (!active || loops < 0) return; MoveTo(Duration()); playing = false; }
         public void Goto(float to, bool andPlay = false) { if (!active) return; MoveTo(to); if (active) playing = andPlay; }
