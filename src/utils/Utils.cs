@@ -35,6 +35,7 @@ namespace Assets.Scripts.utils
             source.clip = clip;
             source.volume = volume;
             source.outputAudioMixerGroup = group;
+            source.spatialBlend = 1f; // 3D, heard from the position, as AudioSource.PlayClipAtPoint does
             source.Play();
             Object.Destroy(gameObject, clip.length);
         }

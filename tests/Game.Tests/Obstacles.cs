@@ -100,6 +100,17 @@ namespace Game.Tests
             Assert.Equal(1, struggling.alpha);
         }
 
+        // A ball in the air thrown up by a bumper: the bump sounds where it happened, the falling sound follows the new speed.
+        [Fact]
+        public void BumpSoundsAtItsPlaceAndFallingSoundFollowsTheBall()
+        {
+            Race("BlockBumper");
+            Run("touch \"Player 1\" BlockBumper");
+            Assert.Equal(1, GameObject.Find("One shot audio").GetComponent<AudioSource>().spatialBlend);
+            Run("frames 1");
+            Assert.Equal(0.5f, GameObject.Find("Player 1").GetComponent<AudioSource>().volume, 3);
+        }
+
         // A slime fenced too tightly for any step stays where it is, and the race goes on.
         [Fact]
         public void SlimeFencedTighterThanItsStepStaysPut()
