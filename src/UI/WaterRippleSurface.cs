@@ -14,6 +14,7 @@ namespace Assets.Scripts.UI
 		private void OnTriggerEnter(Collider other)
 		{
 			var ripple = Instantiate(WaterRipplePrefab);
+			Destroy(ripple.gameObject, 1); // its ring has grown and faded by then
 			var pos = other.transform.position;
 			ripple.transform.SetX(pos.x);
 			ripple.transform.SetY(transform.position.y+0.01f);
