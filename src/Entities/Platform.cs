@@ -88,6 +88,7 @@ namespace Assets.Scripts.Entities
         private void KillPlatform()
         {
             OnPlatformDestroyed?.Invoke();
+            OnPlatformDestroyed = null; // each material's fade ends here: tell the listeners once
             Destroy(gameObject);
         }
 
