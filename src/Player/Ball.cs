@@ -78,7 +78,7 @@ namespace Assets.Scripts.Player
 			}
 
 			var length = Radius + 1;
-			Grounded = Physics.Linecast(transform.position, transform.position + Vector3.down * length);
+			Grounded = Physics.Linecast(transform.position, transform.position + gravity.Direction * length);
 		}
 
 		private void OnDrawGizmos()
