@@ -50,7 +50,7 @@ namespace Assets.Scripts.enemy.AI
         {
           transform.DOMove(targetPosition, MoveTime).SetEase(Ease.InOutCubic);
           yield return new WaitForSeconds(MoveTime);
-          yield return Move();
+          StartCoroutine(Move());
           break;
         }
       }
