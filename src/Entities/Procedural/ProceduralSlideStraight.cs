@@ -60,9 +60,12 @@ namespace Assets.Scripts.Entities.Procedural
             var slide = this.slide();
             var bottomMesh = this.niceBottom(slide);
 
+            Destroy(GetComponent<MeshFilter>().mesh);
             GetComponent<MeshFilter>().mesh = new Mesh();
             GetComponent<MeshFilter>().mesh.CombineMeshes(Combine(slide, bottomMesh), false);
             GetComponent<MeshCollider>().sharedMesh = GetComponent<MeshFilter>().mesh;
+            Destroy(slide);
+            Destroy(bottomMesh);
         }
 
         private Mesh slide()
