@@ -56,8 +56,8 @@ namespace Assets.Scripts.Entities.Ball
       Vector3 minY = projectedPositions.First();
       Vector3 maxY = projectedPositions.Last();
 
-      float xDistance = minX.Distance(maxX);
-      float yDistance = minY.Distance(maxY) * Camera.main.aspect;
+      float xDistance = minX.Distance(maxX) / Camera.main.aspect;
+      float yDistance = minY.Distance(maxY);
 
       float horCamDist = yDistance / 2 / Mathf.Tan(Mathf.PI * Camera.main.fieldOfView / 360.0f);
       float verCamDist = xDistance / 2 / Mathf.Tan(Mathf.PI * Camera.main.fieldOfView / 360.0f);
