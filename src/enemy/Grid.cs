@@ -62,8 +62,8 @@ namespace Assets.Scripts.enemy
                 case Mask.Circle:
                     var min = Mathf.Min(width, height);
                     var r = min / 2f;
-                    var x1 = x + 0.5f - r;
-                    var y1 = y + 0.5f - r;
+                    var x1 = x + 0.5f - width / 2f;
+                    var y1 = y + 0.5f - height / 2f;
                     return Mathf.Sqrt(x1 * x1 + y1 * y1) > r;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(applyMask), applyMask, null);
