@@ -42,13 +42,13 @@ namespace Assets.Scripts.UI
         public void Show(bool animate)
         {
             transition.Show(animate);
-            Background.raycastTarget = false;
+            Background.raycastTarget = true;
         }
 
         public void Hide(bool animate)
         {
             transition.Hide(animate);
-            Background.raycastTarget = true;
+            Background.raycastTarget = false;
         }
 
         public void UpdateInfo(string progressInfo)

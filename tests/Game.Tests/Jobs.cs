@@ -31,6 +31,19 @@ namespace Game.Tests
             Assert.Contains("button Play \"PLAY\"", Screen);
         }
 
+        // The loading screen takes the clicks while it shows and lets them through once hidden.
+        [Fact]
+        public void LoadingScreenBlocksClicksOnlyWhileShown()
+        {
+            Boot();
+            var background = GameObject.Find("Loading Background").GetComponent<UnityEngine.UI.Image>();
+            Assert.False(background.raycastTarget);
+            Run("click Play", "click Campaign", "frames 3", "click BASICS", "frames 3", "click STRAIGHT");
+            Assert.True(background.raycastTarget);
+            Run("frames 30");
+            Assert.False(background.raycastTarget);
+        }
+
         [Fact]
         public void MenuNavigatesAndGoesBack()
         {
