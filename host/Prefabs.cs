@@ -426,6 +426,10 @@ namespace Host
             Finish(water);
 
             var cloth = Block("Cloth", "Basic", All, null, false, "Light");
+            // Cloth needs a skinned mesh renderer, which can't sit beside the block's mesh renderer.
+            var materials = cloth.GetComponent<MeshRenderer>().sharedMaterials;
+            UnityEngine.Object.DestroyImmediate(cloth.GetComponent<MeshRenderer>());
+            cloth.AddComponent<SkinnedMeshRenderer>().sharedMaterials = materials;
             var fabric = cloth.AddComponent<Cloth>();
             fabric.enabled = false;
             cloth.AddComponent<WakeUpCloth>().Set("Cloth", fabric);

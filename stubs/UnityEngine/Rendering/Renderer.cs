@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Renderer, MeshRenderer, MeshFilter. Nothing is drawn.
+// Stand-in for UnityEngine (Unity engine): Renderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter. Nothing is drawn.
 
 namespace UnityEngine
 {
@@ -45,6 +45,8 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer { }
 
     public sealed class MeshFilter : Component
     {
