@@ -43,7 +43,7 @@ namespace Assets.Scripts.Logic
             if (reason == State.Win) hud.playVictorySound(); else hud.playFailSonud();
             hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), "\uE879", HUD.ActionPosition.Left);
             hud.ShowAction(() => LevelLoader.Instance.ReloadScene(), "\uE5D5", HUD.ActionPosition.Right);
-            log(timer.Time);
+            log(reason == State.Win ? timer.Time : 0);
         }
 
         private void log(float time)
