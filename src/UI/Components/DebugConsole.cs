@@ -56,7 +56,7 @@ namespace Assets.Scripts.UI.Components {
                 Ball player = GameObject.FindGameObjectWithTag("Actor").GetComponent<Ball>();
                 
                 if(player.GetComponent<TouchInWorld>()) {
-                    Object.Destroy(player.GetComponent<TouchInWorld>());
+                    Object.DestroyImmediate(player.GetComponent<TouchInWorld>());
                 } else {
                     player.gameObject.AddComponent<TouchInWorld>().OnTouch += position => {
                         player.transform.position = position + Vector3.up * player.GetComponent<Collider>().bounds.size.z/2;
