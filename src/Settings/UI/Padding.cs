@@ -31,6 +31,8 @@ namespace Assets.Scripts.Settings.UI
 
         System.Action<float> setter;
 
+        System.Action<float> scaleChanged;
+
         void Start()
         {
             RectTransform rt = GetComponent<RectTransform>();
@@ -74,7 +76,7 @@ namespace Assets.Scripts.Settings.UI
                     break;
             }
 
-            transform.root.GetComponent<CanvasScaleSettings>().OnValueChanged += f => blah(Value);
+            transform.root.GetComponent<CanvasScaleSettings>().OnValueChanged += scaleChanged = f => blah(Value);
 
             SettingsManager.Instance.GameplaySettingsManager.UiPadding.BindProperty(this);
         }
@@ -107,6 +109,7 @@ namespace Assets.Scripts.Settings.UI
         void OnDestroy()
         {
             SettingsManager.Instance.GameplaySettingsManager.UiPadding.RemoveBinding(this);
+            transform.root.GetComponent<CanvasScaleSettings>().OnValueChanged -= scaleChanged;
         }
     }
 }
