@@ -54,6 +54,7 @@ namespace Assets.Scripts.Model
             }
             catch (Exception)
             {
+                return;
             }
             OnSave();
         }
