@@ -32,4 +32,8 @@ public class EffectSnapshot : CameraSnapshot<Action<Texture>> {
         effects.Foreach(script => { script.enabled = false; });
         job.Payload.Invoke(texture);
     }
+
+    private void OnDestroy() {
+        Destroy(targetTexture);
+    }
 }
