@@ -23,6 +23,7 @@ namespace Assets.Scripts.UI
 
         NavManager navigation;
         CampaignManager campaignManager;
+        Material backdropMaterial;
 
         void Awake()
         {
@@ -89,7 +90,7 @@ namespace Assets.Scripts.UI
 
         void OnEnable()
         {
-            RawImage.material = Instantiate(RawImage.material);
+            if (backdropMaterial == null) RawImage.material = backdropMaterial = Instantiate(RawImage.material);
             RawImage.material.SetFloat("_HueAmount", 0f);
         }
     }
