@@ -51,9 +51,6 @@ namespace Assets.Scripts.UI.Navigation
 
         private void loadChunks(IEnumerable<string> chunks)
         {
-            this.chunks = chunks;
-            this.navUrl = chunks.JoinString("/");
-
             var node = this.graph;
             foreach (var chunk in chunks)
             {
@@ -63,6 +60,9 @@ namespace Assets.Scripts.UI.Navigation
 
                 node = child;
             }
+
+            this.chunks = chunks;
+            this.navUrl = chunks.JoinString("/");
 
             this.dict.Select(pair => pair.Value)
                 .Foreach(i => i.gameObject.SetActive(false));
