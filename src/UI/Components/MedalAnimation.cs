@@ -15,6 +15,7 @@ namespace Assets.Scripts.UI.Components {
             var image = GetComponent<Image>();
             image.color = medalType.Color.hexToColor().SetAlpha(0);
             transform.localScale = Vector3.zero;
+            animSequence?.Kill();
             animSequence = DOTween.Sequence();
             animSequence.Insert(0, image.DOFade(1, 0.3f).SetEase(Ease.Linear));
             animSequence.Insert(0, transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack));
