@@ -49,7 +49,7 @@ namespace Assets.Scripts.UI
                 .Aggregate((a, b) => new Vector2(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y)));
 
             foreach (Transform child in this.transform.Children(false))
-                child.GetOrAddComponent<CanvasGroup>().alpha = 0;
+                Destroy(child.gameObject);
 
             var rt = this.GetComponent<RectTransform>();
             Vector2 fitTransform(Vector2 v)
