@@ -260,7 +260,7 @@ namespace Host
                     continue;
                 }
                 var texts = On(input) || On(toggle) ? new List<string>() : Texts(g, used);
-                if (On(toggle)) Texts(g, used);
+                if (On(input) || On(toggle)) Texts(g, used);
                 if (Seen(g, graphic)) texts.Insert(0, "#" + Hex(graphic.color));
                 var picture = Clickable(g) ? Picture(g.GetComponent<RawImage>()) : null;
                 if (picture != null) texts.Insert(0, picture);
