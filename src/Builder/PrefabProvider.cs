@@ -174,10 +174,10 @@ namespace Assets.Scripts.Builder
                 levelGeometry.AddComponent<TransformFragment>();
                 
             }
-			bool flag = !levelGeometry.GetComponent<Block>();
+			bool isBlock = levelGeometry.GetComponent<Block>();
 			foreach (Transform item in levelGeometry.transform)
 			{
-				addEditorHandlers(item.gameObject, (!flag) ? false : selectable);
+				addEditorHandlers(item.gameObject, !isBlock && selectable);
 			}
 		}
 	}
