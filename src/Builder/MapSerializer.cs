@@ -9,9 +9,9 @@ namespace Assets.Scripts.Builder
 {
     public class MapSerializer
     {
-        public MapSerializer(BlockGuidManager guiManager)
+        public MapSerializer(BlockGuidManager guidManager)
         {
-            GuidManager = guiManager;
+            GuidManager = guidManager;
         }
 
         public BlockGuidManager GuidManager { get; }
