@@ -14,22 +14,22 @@ namespace Assets.Scripts.Builder.Fragment
         {
             var renderer = new WireMeshRenderer(this.renderPrefab, this.lineWidth, this.lineColor);
 
-            GameObject renderer1 = null;
-            var collider = this.transform.GetComponent<BoxCollider>();
-            if (collider)
+            GameObject outline = null;
+            var boxCollider = this.transform.GetComponent<BoxCollider>();
+            if (boxCollider)
             {
                 // Create Bounds manually
-                var bounds = new Bounds(collider.center, collider.size);
-                renderer1 = renderer.CreateBounds(bounds.center, bounds.extents, true);
+                var bounds = new Bounds(boxCollider.center, boxCollider.size);
+                outline = renderer.CreateBounds(bounds.center, bounds.extents, true);
             }
 
-            var collider1 = this.transform.GetComponent<SphereCollider>();
-            if (collider1)
+            var sphereCollider = this.transform.GetComponent<SphereCollider>();
+            if (sphereCollider)
             {
-                renderer1 = renderer.CreateCylinder(1, collider1.radius, 32, true);
+                outline = renderer.CreateCylinder(1, sphereCollider.radius, 32, true);
             }
-            renderer1.transform.SetParent(this.transform);
-            renderer1.transform.Reset();
+            outline.transform.SetParent(this.transform);
+            outline.transform.Reset();
         }
     }
 }
