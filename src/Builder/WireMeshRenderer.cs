@@ -100,7 +100,7 @@ namespace Assets.Scripts.Builder
                 points.Add(bottomVertex + Vector3.up * height);
             }
 
-            var points1 = points.ToArray();
+            var vertices = points.ToArray();
             GameObject instance;
 
             if (fill)
@@ -113,12 +113,12 @@ namespace Assets.Scripts.Builder
                 Object.Destroy(instance.GetComponent<Collider>());
                 var trianglePoints = new System.Collections.Generic.List<int>();
 
-                for (int i = 0; i < points1.Length; i += 4)
+                for (int i = 0; i < vertices.Length; i += 4)
                 {
-                    Vector3 p1 = points1[i];
-                    Vector3 p2 = points1[i + 1];
-                    Vector3 p3 = points1[i + 2];
-                    Vector3 p4 = points1[i + 3];
+                    Vector3 p1 = vertices[i];
+                    Vector3 p2 = vertices[i + 1];
+                    Vector3 p3 = vertices[i + 2];
+                    Vector3 p4 = vertices[i + 3];
 
                     trianglePoints.Add(i);
                     trianglePoints.Add(i + 1);
@@ -133,7 +133,7 @@ namespace Assets.Scripts.Builder
                 
                 var meshFilter = instance.GetComponent<MeshFilter>();
                 var mesh = new Mesh();
-                mesh.vertices = points1;
+                mesh.vertices = vertices;
                 mesh.triangles = trianglePoints.ToArray();
 
                 meshFilter.mesh = mesh;
@@ -141,12 +141,12 @@ namespace Assets.Scripts.Builder
             else
             {
                 instance = new GameObject("Bounding Box");
-                for (int i = 0; i < points1.Length; i += 4)
+                for (int i = 0; i < vertices.Length; i += 4)
                 {
-                    Vector3 p1 = points1[i];
-                    Vector3 p2 = points1[i + 1];
-                    Vector3 p3 = points1[i + 2];
-                    Vector3 p4 = points1[i + 3];
+                    Vector3 p1 = vertices[i];
+                    Vector3 p2 = vertices[i + 1];
+                    Vector3 p3 = vertices[i + 2];
+                    Vector3 p4 = vertices[i + 3];
 
                     // 绘制矩形的边
                     drawRect(instance.transform, p1, p2, p3, p4);
@@ -155,18 +155,18 @@ namespace Assets.Scripts.Builder
             return instance;
         }
 
-        private void drawRect(Transform instance1, Vector3 a, Vector3 b, Vector3 c, Vector3 d)
+        private void drawRect(Transform parent, Vector3 a, Vector3 b, Vector3 c, Vector3 d)
         {
-            dawLine(instance1, a, b);
-            dawLine(instance1, b, c);
-            dawLine(instance1, c, d);
-            dawLine(instance1, d, a);
+            dawLine(parent, a, b);
+            dawLine(parent, b, c);
+            dawLine(parent, c, d);
+            dawLine(parent, d, a);
         }
 
-        private void dawLine(Transform instance1, Vector3 start, Vector3 end)
+        private void dawLine(Transform parent, Vector3 start, Vector3 end)
         {
             var dis = end - start;
-            var instance = instance1.transform.InstantiateChild<Transform>(linePrefab.transform);
+            var instance = parent.transform.InstantiateChild<Transform>(linePrefab.transform);
             instance.GetComponent<MeshRenderer>().material.color = color;
             instance.localPosition = start;
             instance.localScale = new Vector3(dis.magnitude, lineWidth, lineWidth);
