@@ -18,7 +18,7 @@ namespace Assets.Scripts.LevelEditor
 
 		[SerializeField] private GameObject renderPrefab;
 
-		protected override void OnJobAdded(CameraSnapshot<MeshJob>.RenderJob<MeshJob> job)
+		protected override void OnJobAdded(RenderJob<MeshJob> job)
 		{
 			base.OnJobAdded(job);
 			job.Payload.GameObject.GetComponentsInChildren<Transform>(true)
@@ -26,7 +26,7 @@ namespace Assets.Scripts.LevelEditor
 		}
 
 
-		protected override void OnPreSnapshot(CameraSnapshot<MeshJob>.RenderJob<MeshJob> job)
+		protected override void OnPreSnapshot(RenderJob<MeshJob> job)
 		{
 			if (Camera.targetTexture == null || Camera.targetTexture.width != job.Payload.Width || Camera.targetTexture.height != job.Payload.Height)
 			{
@@ -37,7 +37,7 @@ namespace Assets.Scripts.LevelEditor
 			positionCamera(job.Payload.GameObject);
 		}
 
-		protected override void OnPostSnapshot(CameraSnapshot<MeshJob>.RenderJob<MeshJob> job, Texture2D texture)
+		protected override void OnPostSnapshot(RenderJob<MeshJob> job, Texture2D texture)
 		{
 			job.Payload.Callback(texture);
 		}
