@@ -10,8 +10,8 @@ namespace Assets.Scripts.LevelEditor
 	{
 		public class MeshJob
 		{
-			public Int32 Width;
-			public Int32 Height;
+			public int Width;
+			public int Height;
 			public GameObject GameObject;
 			public Action<Texture2D> Callback;
 		}
