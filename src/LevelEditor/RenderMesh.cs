@@ -22,7 +22,7 @@ namespace Assets.Scripts.LevelEditor
 		{
 			base.OnJobAdded(job);
 			job.Payload.GameObject.GetComponentsInChildren<Transform>(true)
-				.Foreach(transform1 => transform1.gameObject.layer = LayerMask.NameToLayer("TransparentFX"));
+				.Foreach(t => t.gameObject.layer = LayerMask.NameToLayer("TransparentFX"));
 		}
 
 
@@ -59,7 +59,7 @@ namespace Assets.Scripts.LevelEditor
 			var border = boundingboxRenderer.CreateBounds(bound.center, bound.extents, false);
 			border.transform.SetParent(levelPrefab.transform);
 			border.GetComponentsInChildren<Transform>(true)
-				.Foreach(transform1 => transform1.gameObject.layer = LayerMask.NameToLayer("TransparentFX"));
+				.Foreach(t => t.gameObject.layer = LayerMask.NameToLayer("TransparentFX"));
 
 			Camera.transform.localPosition += Camera.transform.up*(screenBounds.min.y*2f + (-1f + screenBounds.height));
 			Camera.transform.localPosition += Camera.transform.right*(screenBounds.min.x*2 + (-1f + screenBounds.width));
