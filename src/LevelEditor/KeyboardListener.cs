@@ -39,9 +39,9 @@ namespace Assets.Scripts.LevelEditor {
 						break;
 					case KeyCode.E:
 						if((current.modifiers & EventModifiers.Control) != 0) {
-							Block c =  BuilderManager.Instance.SelectedPrefab?.Value ? BuilderManager.Instance.SelectedPrefab.Value.GetComponent<Block>() : null;
-							if (c && c.Group) {
-								BuilderManager.Instance.LoadSection(c.ID);
+							Block block =  BuilderManager.Instance.SelectedPrefab?.Value ? BuilderManager.Instance.SelectedPrefab.Value.GetComponent<Block>() : null;
+							if (block && block.Group) {
+								BuilderManager.Instance.LoadSection(block.ID);
 							}
 						}
 						else {
