@@ -1,11 +1,12 @@
 using Assets.Scripts.Builder.Attributes;
+using Assets.Scripts.Builder.Fragment;
 using Assets.Scripts.Entity;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Assets.Scripts.Builder
 {
-    public class TeleportFragment : global::Assets.Scripts.Builder.Fragment.BlockFragment
+    public class TeleportFragment : BlockFragment
     {
         [SerializeField]
         private GameObject defaultGameObjectDoNotSerializeHereAnything;
