@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The level builder and user levels, driven as the player drives the host (issue 13).
+    // The level builder and user levels, driven as the player drives the host.
     public class Builder : GameTest
     {
         // Build → New → Start, Floor, End → Edit: Race, "My Track" → Close → Save.
