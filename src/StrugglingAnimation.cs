@@ -18,16 +18,16 @@ namespace Assets.Scripts
 
         private void Awake()
         {
-            var i = 25;
+            var offset = 25;
             var duration = 0.5f;
             
-            lineA.anchoredPosition = lineA.anchoredPosition.SetY(i);
-            lineB.anchoredPosition = lineB.anchoredPosition.SetY(-i);
-            lineC.anchoredPosition = lineC.anchoredPosition.SetY(i);
+            lineA.anchoredPosition = lineA.anchoredPosition.SetY(offset);
+            lineB.anchoredPosition = lineB.anchoredPosition.SetY(-offset);
+            lineC.anchoredPosition = lineC.anchoredPosition.SetY(offset);
 
-            lineA.DOAnchorPosY(-i, duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
-            lineB.DOAnchorPosY(i, duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
-            lineC.DOAnchorPosY(-i, duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+            lineA.DOAnchorPosY(-offset, duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+            lineB.DOAnchorPosY(offset, duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+            lineC.DOAnchorPosY(-offset, duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
 
             group.alpha = 0;
             fadeInOut = new HideShowAnimation(
