@@ -7,11 +7,11 @@ namespace Assets.Scripts.UI {
     [RequireComponent(typeof(TextMeshProUGUI))]
     public class CountDown : MonoBehaviour {
         private TextMeshProUGUI time;
-        private CanvasGroup color;
+        private CanvasGroup canvasGroup;
 
         private void Awake() {
             time = GetComponent<TextMeshProUGUI>();
-            color = GetComponent<CanvasGroup>();
+            canvasGroup = GetComponent<CanvasGroup>();
         }
 
         public void colorize(Color color) {
@@ -23,8 +23,8 @@ namespace Assets.Scripts.UI {
         public void StartCountdown(int timeCounter) {
             time.text = timeCounter.ToString();
             time.fontSize = 400;
-            color.alpha = 1;
-            Sequence seq = DOTween.Sequence().Append(DOTween.To(() => time.fontSize, v => time.fontSize = v, 0, 1)).Insert(0, DOTween.To(() => color.alpha, v => color.alpha = v, 0, 1)).SetLoops(timeCounter + 1).OnStepComplete(() => {
+            canvasGroup.alpha = 1;
+            Sequence seq = DOTween.Sequence().Append(DOTween.To(() => time.fontSize, v => time.fontSize = v, 0, 1)).Insert(0, DOTween.To(() => canvasGroup.alpha, v => canvasGroup.alpha = v, 0, 1)).SetLoops(timeCounter + 1).OnStepComplete(() => {
                 if (!int.TryParse(time.text, out int current)) return;
                 int i = current - 1;
                 time.text = i == 0 ? "GO" : i.ToString();
