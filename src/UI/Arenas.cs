@@ -46,8 +46,8 @@ namespace Assets.Scripts.UI
             foreach (var arena in arenas)
             {
                 var newObject = createCard(levelList.content);
-                var locked = data.UnlockedLevelsManager.Levels[arena.Name] || arena.UnlockedByDefault;
-                createArenaCard(!locked, newObject, arena);
+                var unlocked = data.UnlockedLevelsManager.Levels[arena.Name] || arena.UnlockedByDefault;
+                createArenaCard(!unlocked, newObject, arena);
 
                 newObject.OnLevelSelected += (success) =>
                 {
