@@ -38,7 +38,7 @@ namespace Assets.Scripts.UI
 
             playerCount.As<int>().List.Value = Enumerable.Range(1, MAX_PLAYERS).ToList();
             playerCount.As<int>().Value.OnValueChanged += EnablePlayer;
-            playerCount.Value.Value = (int)settings.Value.PlayerSettings[levelType].Length;
+            playerCount.Value.Value = settings.Value.PlayerSettings[levelType].Length;
         }
 
         void buildCards()
