@@ -43,14 +43,14 @@ namespace Assets.Scripts.UI
 
         void buildCards()
         {
-            var playerTypes = settings.Value.PlayerSettings[levelType].Select(p2 => players.AllPlayers[p2]).ToArray();
+            var savedPlayers = settings.Value.PlayerSettings[levelType].Select(playerType => players.AllPlayers[playerType]).ToArray();
             Cards = new ArenaPlayerCard[MAX_PLAYERS];
             for (int i = 0; i < Cards.Length; i++)
             {
                 Cards[i] = cardsHolder.transform.InstantiateChild<ArenaPlayerCard>(arenaPlayerCardPrefab);
-                if (i < playerTypes.Length)
+                if (i < savedPlayers.Length)
                 {
-                    Cards[i].Player = playerTypes[i];
+                    Cards[i].Player = savedPlayers[i];
                 }
             }
 
