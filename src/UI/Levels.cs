@@ -47,10 +47,10 @@ namespace Assets.Scripts.UI
 
         private void RemoveLastLevel()
         {
-            ChapterResults r = campaign.Progress.ChapterResults[campaignChapter.Name];
+            ChapterResults chapterResults = campaign.Progress.ChapterResults[campaignChapter.Name];
 
-            string currentRefLevelId = r.Levels.First().Key;
-            var reverseLevels = r.Levels.Reverse();
+            string currentRefLevelId = chapterResults.Levels.First().Key;
+            var reverseLevels = chapterResults.Levels.Reverse();
 
             bool currentFound = false;
 
