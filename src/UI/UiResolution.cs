@@ -37,16 +37,16 @@ namespace Assets.Scripts.UI
                         .Select(r => new UiResolution(r.width, r.height))
                         .OrderBy(r => r.Width * r.Height).Last();
 
-            var t2 = new UiResolution(last.Width / 2, last.Height / 2);
-            var t3 = new UiResolution(t2.Width / 2, t2.Height / 2);
-            var t4 = new UiResolution(t3.Width / 2, t3.Height / 2);
+            var half = new UiResolution(last.Width / 2, last.Height / 2);
+            var quarter = new UiResolution(half.Width / 2, half.Height / 2);
+            var eighth = new UiResolution(quarter.Width / 2, quarter.Height / 2);
 
             return new List<UiResolution>
             {
-                t3,
-                t3 + t4,
-                t2,
-                t2 + t3,
+                quarter,
+                quarter + eighth,
+                half,
+                half + quarter,
                 last,
             };
         }
