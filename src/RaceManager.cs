@@ -53,13 +53,13 @@ namespace Assets.Scripts
             PlayerType[] players = GameManager.CurrectGameplaySettings?.Players;
             balls = new GameEntity[players.Length];
 
-            bool multiplayer = DataLayer.Instance.SettingsDataManager.Value.MultiplayerCamera == MultiplayerCameraType.Splitscreen;
-            multiplayer = multiplayer || players.Length == 1;
+            bool splitScreen = DataLayer.Instance.SettingsDataManager.Value.MultiplayerCamera == MultiplayerCameraType.Splitscreen;
+            splitScreen = splitScreen || players.Length == 1;
             for (int i = 0; i < players.Length; i++)
             {
                 Model.Player po = DataLayer.Instance.Players.AllPlayers[players[i]];
                 balls[i] = Instantiate(BallInstance).GetComponent<GameEntity>();
-                if (multiplayer)
+                if (splitScreen)
                 {
                     Follow cam = i == 0 && Camera.main ? Camera.main.GetComponent<Follow>() : Instantiate(cameraPrefab);
                     HookCameraToEntity hook = cam.gameObject.AddComponent<HookCameraToEntity>();
@@ -137,7 +137,7 @@ namespace Assets.Scripts
                 }
             }
 
-            if (!multiplayer)
+            if (!splitScreen)
             {
                 FollowAllPlayers followPlayers = Camera.main.gameObject.AddComponent<FollowAllPlayers>();
                 followPlayers.Players = balls;
