@@ -57,7 +57,7 @@ namespace Assets.Scripts
             splitScreen = splitScreen || players.Length == 1;
             for (int i = 0; i < players.Length; i++)
             {
-                Model.Player po = DataLayer.Instance.Players.AllPlayers[players[i]];
+                Model.Player player = DataLayer.Instance.Players.AllPlayers[players[i]];
                 balls[i] = Instantiate(BallInstance).GetComponent<GameEntity>();
                 if (splitScreen)
                 {
@@ -73,10 +73,10 @@ namespace Assets.Scripts
                     CameraManager.Instance[players[i]] = cam.GetComponent<Camera>();
                 }
 
-                balls[i].name = po.ToString();
-                balls[i].Team = po.PlayerType;
+                balls[i].name = player.ToString();
+                balls[i].Team = player.PlayerType;
 
-                switch (po.ActorType)
+                switch (player.ActorType)
                 {
                     case ActorType.Player:
                         balls[i].gameObject.AddComponent<HumanController>();
@@ -93,7 +93,7 @@ namespace Assets.Scripts
 
                 if (balls.Length > 1)
                 {
-                    balls[i].GetComponent<MeshRenderer>().material.SetColor("_OutlineColor", po.Color.hexToColor());
+                    balls[i].GetComponent<MeshRenderer>().material.SetColor("_OutlineColor", player.Color.hexToColor());
                 }
 
                 manager.EndCheckpoint = EndCheckpoint;
