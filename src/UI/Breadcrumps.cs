@@ -23,10 +23,10 @@ namespace Assets.Scripts.UI
                 var text = transform.InstantiateChild(BoldText);
                 text.text = bolded.ToUpper();
             }
-            foreach (var bolded in p.Item2)
+            foreach (var normal in p.Item2)
             {
                 var text = transform.InstantiateChild(NormalText);
-                text.text = " / " + bolded.ToUpper();
+                text.text = " / " + normal.ToUpper();
             }
         }
 
