@@ -59,12 +59,11 @@ namespace Assets.Scripts.UI
                 var medalType = campaignManager.Progress.getChapter(campaignChapter.Name).Medal;
                 createChapterCard(unlocked, medalType == MedalType.None ? null : Singleton<DataLayer>.Instance.CampaignManager.Campaign.Medals[medalType], newObject, campaignChapter);
 
-                var levelLaunch = campaignChapter;
                 newObject.OnLevelSelected += (success) =>
                 {
                     if (success)
                     {
-                        navigation.Navigate(levelLaunch.Name);
+                        navigation.Navigate(campaignChapter.Name);
                         Singleton<SoundManager>.Instance.UIButton();
                     }
                 };
