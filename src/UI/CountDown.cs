@@ -24,7 +24,7 @@ namespace Assets.Scripts.UI {
             time.text = timeCounter.ToString();
             time.fontSize = 400;
             canvasGroup.alpha = 1;
-            Sequence seq = DOTween.Sequence().Append(DOTween.To(() => time.fontSize, v => time.fontSize = v, 0, 1)).Insert(0, DOTween.To(() => canvasGroup.alpha, v => canvasGroup.alpha = v, 0, 1)).SetLoops(timeCounter + 1).OnStepComplete(() => {
+            DOTween.Sequence().Append(DOTween.To(() => time.fontSize, v => time.fontSize = v, 0, 1)).Insert(0, DOTween.To(() => canvasGroup.alpha, v => canvasGroup.alpha = v, 0, 1)).SetLoops(timeCounter + 1).OnStepComplete(() => {
                 if (!int.TryParse(time.text, out int current)) return;
                 int next = current - 1;
                 time.text = next == 0 ? "GO" : next.ToString();

@@ -23,7 +23,7 @@ namespace Assets.Scripts.UI {
 
             var enterTime = 0.66f;
             var textFadeTime = 0.22f;
-            Sequence show = DOTween.Sequence()
+            DOTween.Sequence()
                 .Append(Background.DOAnchorMin(Background.anchorMin.SetX(0), enterTime).SetEase(Ease.OutCubic))
                 .Append(Text.DOFade(1, textFadeTime).SetEase(Ease.OutCubic))
                 .AppendInterval(time)
