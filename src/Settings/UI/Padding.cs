@@ -76,7 +76,7 @@ namespace Assets.Scripts.Settings.UI
                     break;
             }
 
-            transform.root.GetComponent<CanvasScaleSettings>().OnValueChanged += scaleChanged = f => blah(Value);
+            transform.root.GetComponent<CanvasScaleSettings>().OnValueChanged += scaleChanged = f => ApplyPadding(Value);
 
             SettingsManager.Instance.GameplaySettingsManager.UiPadding.BindProperty(this);
         }
@@ -91,11 +91,11 @@ namespace Assets.Scripts.Settings.UI
             {
                 this.value = value;
 
-                blah(value);
+                ApplyPadding(value);
             }
         }
 
-        void blah(float value)
+        void ApplyPadding(float value)
         {
             float width = transform.root.GetComponent<Canvas>().pixelRect.width;
 
