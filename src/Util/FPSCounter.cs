@@ -18,7 +18,7 @@ namespace Assets.Scripts.Util
             frameSum += Time.deltaTime;
             frames[framePosition] = Time.deltaTime;
 
-            framePosition = (framePosition = ++framePosition) % frames.Length;
+            framePosition = (framePosition + 1) % frames.Length;
 
             FPS = 1.0 / (frameSum / frames.Length);
         }
