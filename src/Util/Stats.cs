@@ -43,7 +43,7 @@ namespace Assets.Scripts.Util
                     .Select(a => a.GetComponent<GameEntity>())
                     .Where(e => this.dataLayer.Players.AllPlayers[e.Team].ActorType == ActorType.Player);
 
-                var sb = this.builder.Clear()
+                this.builder.Clear()
                     .AppendLine($"FPS: {(int)Math.Round(fpsCounter.FPS)}")
                     .AppendLine($"Resolution: {Screen.width}x{Screen.height}")
                     .AppendLineIf(Debug.isDebugBuild, $"Ads: {this.ads?.Active}");
