@@ -208,7 +208,7 @@ namespace Assets.Scripts.Model {
                 guid = ((Joystick) controller).hardwareTypeGuid.ToString();
                 name = Singleton<DataLayer>.Instance.InputDevices.ContainsKey(guid)
                            ? Singleton<DataLayer>.Instance.InputDevices[guid]
-                           : ((Joystick) controller).name;
+                           : controller.name;
             }
 
             return new InputDevice(name, controller.type, controller.id, guid);
