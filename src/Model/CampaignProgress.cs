@@ -10,7 +10,7 @@ namespace Assets.Scripts.Model
         public ChapterResults getChapterbyLevel(string level)
         {
             var levelChapterMapping = ChapterResults.Keys.SelectMany(key => ChapterResults[key].Levels.Select(l => new {chapter = key, level = l.Key}))
-                .ToDictionary(arg1 => arg1.level, arg1 => arg1.chapter);
+                .ToDictionary(entry => entry.level, entry => entry.chapter);
             return ChapterResults[levelChapterMapping[level]];
         }
 
