@@ -3,10 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
-{
-}
-
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
