@@ -35,7 +35,7 @@ namespace UnityEngine
             buildDepth++;
             try { build(); }
             finally { buildDepth--; }
-            if (buildDepth > 0 || holdDepth > 0) return;
+            if (Deferred) return;
             while (built.Count > 0)
             {
                 var list = built.ToArray();
