@@ -15,7 +15,7 @@ namespace Assets.Scripts.enemy
 
         public void setState(bool state)
         {
-            if (!this.state.GetValueOrDefault().Equals(state) || !this.state.HasValue)
+            if (this.state != state)
             {
                 gameObject.transform.DOLocalMoveY(state 
                         ? 0 
