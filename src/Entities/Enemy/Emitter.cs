@@ -18,8 +18,8 @@ namespace Assets.Scripts.Entities.Enemy
         
         void Start()
         {
-            pool = new Pool<Transform>(10, () => Instantiate(Prefab), transform1 => transform1.gameObject.SetActive(true),
-                    transform1 => transform1.gameObject.SetActive(false));
+            pool = new Pool<Transform>(10, () => Instantiate(Prefab), instance => instance.gameObject.SetActive(true),
+                    instance => instance.gameObject.SetActive(false));
             StartCoroutine(StartEmit());
         }
 
