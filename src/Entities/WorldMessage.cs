@@ -47,12 +47,12 @@ namespace Assets.Scripts.Entities
         {
             if (PositionInWorld)
             {
-                var vector3 = Camera.main.WorldToViewportPoint(PositionInWorld.position);
+                var viewportPosition = Camera.main.WorldToViewportPoint(PositionInWorld.position);
                 var parentTransform = messageBody.transform.root.GetComponent<RectTransform>();
 
                 messageBody.GetComponent<RectTransform>().anchoredPosition = new Vector3(
-                    vector3.x * parentTransform.GetWidth(),
-                    vector3.y * parentTransform.GetHeight(),
+                    viewportPosition.x * parentTransform.GetWidth(),
+                    viewportPosition.y * parentTransform.GetHeight(),
                     0
                     );
 
