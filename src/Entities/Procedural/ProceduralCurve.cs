@@ -21,10 +21,10 @@ namespace Assets.Scripts.Entities.Procedural
         public void Build()
         {
             var floorMesh = floor();
-            Vector3[] sideVerts = floorMesh.vertices.Where((vector3, i) => i % 2 == 0).Reverse().ToArray();
+            Vector3[] sideVerts = floorMesh.vertices.Where((vertex, i) => i % 2 == 0).Reverse().ToArray();
             var leftSide = side(sideVerts, 0);
 
-            sideVerts = floorMesh.vertices.Where((vector3, i) => i % 2 == 1).ToArray();
+            sideVerts = floorMesh.vertices.Where((vertex, i) => i % 2 == 1).ToArray();
             var rightSide = side(sideVerts, 1);
 
             var sides = new Mesh()
