@@ -87,7 +87,7 @@ namespace Assets.Scripts.Logic
 
                 instance.GetComponent<MeshRenderer>().material.SetColor("_OutlineColor", player.Color.hexToColor());
 
-                var factor = (float) i / (float) (players.Length);
+                var factor = (float) i / players.Length;
 
                 var angle = (360f *factor + angleOffsetDeg) / 180 * Mathf.PI;
 
