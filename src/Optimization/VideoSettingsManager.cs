@@ -78,7 +78,7 @@ namespace Assets.Scripts.Optimization
 
                     repo.Value.CurrentQuality = QualitySettings.names.Select(name => name.ToUpper()).ToList().IndexOf(quality);
                     QualitySettings.SetQualityLevel(repo.Value.CurrentQuality);
-                    QualitySettings.vSyncCount = !repo.Value.Vsync ? 0 : 1;
+                    QualitySettings.vSyncCount = repo.Value.Vsync ? 1 : 0;
                     repo.Save();
                 },
                 isEnabled: true);
@@ -113,7 +113,7 @@ namespace Assets.Scripts.Optimization
                 set: vsync =>
                 {
                     repo.Value.Vsync = vsync;
-                    QualitySettings.vSyncCount = !vsync ? 0 : 1;
+                    QualitySettings.vSyncCount = vsync ? 1 : 0;
                     repo.Save();
                 },
                 isEnabled: Application.platform != RuntimePlatform.WebGLPlayer);
