@@ -13,7 +13,7 @@ namespace Assets.Scripts.Player
 
 		public Vector3 Direction
 		{
-			get { return !enabled ? Vector3.zero : ball.Direction; }
+			get { return enabled ? ball.Direction : Vector3.zero; }
 			set { ball.Direction = value; }
 		}
 

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Sounds
     private void Update()
     {
       var vol = Math.Min(1, rb.velocity.FromXZ().magnitude / gameEntity.MaxSpeed) * Volume;
-      audioSource.volume = !ball.Grounded || !gameEntity.Alive ? 0 : vol;
+      audioSource.volume = ball.Grounded && gameEntity.Alive ? vol : 0;
     }
   }
 }

@@ -18,7 +18,7 @@ namespace Assets.Scripts.enemy
 
         protected override void Repeat()
         {
-            gameObject.transform.DOScale(!active ? scale : originalScale, delay).SetEase(easeType);
+            gameObject.transform.DOScale(active ? originalScale : scale, delay).SetEase(easeType);
             active = !active;
         }
     }
