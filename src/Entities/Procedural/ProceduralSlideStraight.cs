@@ -136,7 +136,7 @@ namespace Assets.Scripts.Entities.Procedural
                 var offset = getOffset2(x, w - 1);
 
                 v[i] = slide.vertices[x * h + h - 1];
-                v[i + 1] = blem(offset, slide.vertices[x * h + h - 1]);
+                v[i + 1] = bottomVertex(offset, slide.vertices[x * h + h - 1]);
 
                 if (x < w - 1)
                 {
@@ -162,8 +162,8 @@ namespace Assets.Scripts.Entities.Procedural
             {
                 var offset = getOffset2(x, w - 1);
 
-                v[i] = blem(offset, slide.vertices[x * h + h - 1]);
-                v[i + 1] = blem(offset, slide.vertices[x * h]);
+                v[i] = bottomVertex(offset, slide.vertices[x * h + h - 1]);
+                v[i + 1] = bottomVertex(offset, slide.vertices[x * h]);
 
                 if (x < w - 1)
                 {
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Entities.Procedural
             {
                 var offset = getOffset2(x, w - 1);
 
-                v[i] = blem(offset, slide.vertices[x * h]);
+                v[i] = bottomVertex(offset, slide.vertices[x * h]);
                 v[i + 1] = slide.vertices[x * h];
 
                 if (x < w - 1)
@@ -221,7 +221,7 @@ namespace Assets.Scripts.Entities.Procedural
             return slide2;
         }
 
-        private Vector3 blem(Vector3 off, Vector3 slideVertex)
+        private Vector3 bottomVertex(Vector3 off, Vector3 slideVertex)
         {
             return new Vector3(off.x * size.x, off.y * -size.y + slideVertex.y, slideVertex.z);
         }
