@@ -112,14 +112,14 @@ namespace Assets.Scripts.Entities.Procedural
                 }
             }
 
-            var slide2 = new Mesh
+            var bottomMesh = new Mesh
             {
                 vertices = v,
                 triangles = t
             };
-            slide2.RecalculateNormals();
+            bottomMesh.RecalculateNormals();
 
-            return slide2;
+            return bottomMesh;
         }
 
         protected Mesh niceBottom(Mesh slide)
@@ -207,14 +207,14 @@ namespace Assets.Scripts.Entities.Procedural
                 }
             }
 
-            var slide2 = new Mesh
+            var bottomMesh = new Mesh
             {
                 vertices = v,
                 triangles = t
             };
-            slide2.RecalculateNormals();
+            bottomMesh.RecalculateNormals();
 
-            return slide2;
+            return bottomMesh;
         }
 
         private float getOffset(int x, int w)

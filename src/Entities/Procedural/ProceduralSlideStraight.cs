@@ -211,14 +211,14 @@ namespace Assets.Scripts.Entities.Procedural
                 i += 2;
             }
 
-            var slide2 = new Mesh
+            var bottomMesh = new Mesh
             {
                 vertices = v,
                 triangles = t
             };
-            slide2.RecalculateNormals();
+            bottomMesh.RecalculateNormals();
 
-            return slide2;
+            return bottomMesh;
         }
 
         private Vector3 bottomVertex(Vector3 off, Vector3 slideVertex)
