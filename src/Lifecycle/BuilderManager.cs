@@ -211,13 +211,13 @@ namespace Assets.Scripts.Lifecycle {
 		}
 
 		public void DeconstructSection(Block section) {
-			var obj = PrefabProvider.UnpackComposite(section.ID);
-			PlaceGameObject(obj, true);
+			var unpacked = PrefabProvider.UnpackComposite(section.ID);
+			PlaceGameObject(unpacked, true);
 			var guid = GuidManager.getGuid(section.gameObject);
-			GuidManager.setGuid(guid, obj);
+			GuidManager.setGuid(guid, unpacked);
 			DestroyImmediate(section.gameObject);
 			_onHierarchyGanged(gameObject);
-			SelectedPrefab.Value = obj;
+			SelectedPrefab.Value = unpacked;
 		}
 
 		public void CreateLevel() {
