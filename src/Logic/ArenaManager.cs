@@ -131,10 +131,10 @@ namespace Assets.Scripts.Logic
 
             positionPlatform(height, p, angle);
 
-            var p0 = p.GetComponentInChildren<Platform>();
-            p0.Distance = height - 1.5f;
+            var platform = p.GetComponentInChildren<Platform>();
+            platform.Distance = height - 1.5f;
 
-            p0.OnPlatformDestroyed += () =>
+            platform.OnPlatformDestroyed += () =>
             {
                 platformSpots[free_index] = null;
             };
