@@ -14,6 +14,7 @@ using Stateless;
 using UnityEngine.UI;
 using Assets.Scripts.Model;
 using Assets.Scripts.UI;
+using Assets.Scripts.Util;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 using AnalyticsResult = UnityEngine.Analytics.AnalyticsResult;
@@ -64,8 +65,8 @@ namespace Assets.Scripts.Logic
                     hud.addResult("Race Time", null);
                     hud.ShowMessage("Race Failed", 3);
                     hud.playFailSonud();
-                    hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), "\uE879", HUD.ActionPosition.Left);
-                    hud.ShowAction(()=>LevelLoader.Instance.ReloadScene(), "\uE5D5", HUD.ActionPosition.Right);
+                    hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
+                    hud.ShowAction(()=>LevelLoader.Instance.ReloadScene(), GoogleIcons.refresh, HUD.ActionPosition.Right);
                     log(0);
                     break;
                 case State.Win:
@@ -78,9 +79,9 @@ namespace Assets.Scripts.Logic
 
                     hud.playVictorySound();
                     string nextLevelIdGlobal = campaign.NextGlobal(level.Name);
-                    hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), "\uE879", HUD.ActionPosition.Left);
+                    hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
                     if (nextLevelIdGlobal != null)
-						hud.ShowAction(()=>LevelLoader.Instance.LoadLevel(nextLevelIdGlobal, GameManager.CurrectGameplaySettings), "\uE409", HUD.ActionPosition.Right);
+						hud.ShowAction(()=>LevelLoader.Instance.LoadLevel(nextLevelIdGlobal, GameManager.CurrectGameplaySettings), GoogleIcons.navigate_next, HUD.ActionPosition.Right);
                     hud.addResult("Personal Best", result.PersonalBest.Value);
                     hud.addResult("Bonus Time", bonusTime);
                     hud.addResult("Race Time", score);

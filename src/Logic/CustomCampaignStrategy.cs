@@ -8,6 +8,7 @@ using Assets.Scripts.triggers.checkpoint;
 using Assets.Scripts.Settings.UI;
 using Assets.Scripts.Model;
 using Assets.Scripts.UI;
+using Assets.Scripts.Util;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 using AnalyticsResult = UnityEngine.Analytics.AnalyticsResult;
@@ -41,8 +42,8 @@ namespace Assets.Scripts.Logic
             hud.addResult("Race Time", timer.Time);
             hud.ShowMessage(reason == State.Win ? "Race Finished" : "Race Failed", 3);
             if (reason == State.Win) hud.playVictorySound(); else hud.playFailSonud();
-            hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), "\uE879", HUD.ActionPosition.Left);
-            hud.ShowAction(() => LevelLoader.Instance.ReloadScene(), "\uE5D5", HUD.ActionPosition.Right);
+            hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
+            hud.ShowAction(() => LevelLoader.Instance.ReloadScene(), GoogleIcons.refresh, HUD.ActionPosition.Right);
             log(reason == State.Win ? timer.Time : 0);
         }
 

@@ -7,6 +7,7 @@ using Assets.Scripts.Lifecycle;
 using Assets.Scripts.Player;
 using Assets.Scripts.triggers.checkpoint;
 using Assets.Scripts.UI;
+using Assets.Scripts.Util;
 using Assets.Scripts.utils;
 using Assets.Scripts.Model;
 using UnityEngine.Analytics;
@@ -67,8 +68,8 @@ namespace Assets.Scripts.Logic
                     break;
             }
 
-            hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), "\uE879", HUD.ActionPosition.Left);
-            hud.ShowAction(()=>LevelLoader.Instance.ReloadScene(), "\uE5D5", HUD.ActionPosition.Right);
+            hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
+            hud.ShowAction(()=>LevelLoader.Instance.ReloadScene(), GoogleIcons.refresh, HUD.ActionPosition.Right);
         }
         private void log(float time)
         {
