@@ -15,7 +15,7 @@ namespace Assets.Scripts.Builder
 	public class PrefabProvider
 	{
 		private readonly Dictionary<string, TreeNode<MapBlock>> compositeDefinitions;
-		private readonly Dictionary<string, TreeNode<MapBlock>> basicDefinisions;
+		private readonly Dictionary<string, TreeNode<MapBlock>> basicDefinitions;
 		private readonly WireMeshRenderer boundingBoxRenderer;
 		private readonly MapDeserializer greyDeserializer;
 		public readonly MaterialProvider MaterialProvider;
@@ -50,7 +50,7 @@ namespace Assets.Scripts.Builder
 				.Where(k => level.BlockGroups[k].AllChildren.ToList().None(node => node.Item.ID == section))
 				.ToDictionary(k => k, k => level.BlockGroups[k]);
 
-			basicDefinisions = Resources
+			basicDefinitions = Resources
 				.LoadAll<Block>("Prefabs")
 				.Where(prefab => (prefab.AvailableLevelTypes & level.LevelType) != 0)
 				.ToDictionary(b => b.ID,
@@ -63,26 +63,26 @@ namespace Assets.Scripts.Builder
 
 		public IEnumerable<string> PrefabsKeys
 		{
-			get { return basicDefinisions.Keys.Concat(compositeDefinitions.Keys); }
+			get { return basicDefinitions.Keys.Concat(compositeDefinitions.Keys); }
 		}
 
 		public IEnumerable<MapBlock> Prefabs
 		{
-			get { return basicDefinisions.Values.Select(v => v.Item).Concat(compositeDefinitions.Values.Select(v => v.Item)); }
+			get { return basicDefinitions.Values.Select(v => v.Item).Concat(compositeDefinitions.Values.Select(v => v.Item)); }
 		}
 
 		public Block CreatePrefab(string id, bool placeholder)
 		{
-		    if (basicDefinisions.ContainsKey(id) && compositeDefinitions.ContainsKey(id))
+		    if (basicDefinitions.ContainsKey(id) && compositeDefinitions.ContainsKey(id))
 				throw new InvalidOperationException("Composite and basic block has the same id: " + id);
 
 			Block block = null;
 
-			if (basicDefinisions.ContainsKey(id))
+			if (basicDefinitions.ContainsKey(id))
 			{
 				var deserializer = !placeholder ? Deserializer : this.greyDeserializer;
 				var newPrefab = deserializer.BuildLevel(
-					level.BlockGroups, basicDefinisions[id], null, RegisterStrategy.None, false);
+					level.BlockGroups, basicDefinitions[id], null, RegisterStrategy.None, false);
 				RegisterObjectInEditor(newPrefab);
 				block = newPrefab.GetComponent<Block>();
 			}

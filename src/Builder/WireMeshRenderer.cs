@@ -157,13 +157,13 @@ namespace Assets.Scripts.Builder
 
         private void drawRect(Transform parent, Vector3 a, Vector3 b, Vector3 c, Vector3 d)
         {
-            dawLine(parent, a, b);
-            dawLine(parent, b, c);
-            dawLine(parent, c, d);
-            dawLine(parent, d, a);
+            drawLine(parent, a, b);
+            drawLine(parent, b, c);
+            drawLine(parent, c, d);
+            drawLine(parent, d, a);
         }
 
-        private void dawLine(Transform parent, Vector3 start, Vector3 end)
+        private void drawLine(Transform parent, Vector3 start, Vector3 end)
         {
             var dis = end - start;
             var instance = parent.transform.InstantiateChild<Transform>(linePrefab.transform);

@@ -68,7 +68,7 @@ namespace Assets.Scripts.Builder.InGame
             Load.OnSelected += () => ShowAvailableLevels(); 
             Back.OnSelected += () => builder.LoadPrevious();
 
-            Play.OnSelected += () => warnSave(PlayeLevel);
+            Play.OnSelected += () => warnSave(PlayLevel);
 
             Delete.OnSelected += () => warn(() => builder.Delete(), "Unable To Delete Level");
             Options.OnSelected += () => NavManager.Instance.Navigate("Options");
@@ -149,7 +149,7 @@ namespace Assets.Scripts.Builder.InGame
 		}
 
 
-        private void PlayeLevel()
+        private void PlayLevel()
         {
             if (builder.Level.Value == null)
                 return;

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Builder.Serialization
         /// <param name="levelBlockGroup">Level group to be built (one of the groups of all level groups)</param>
         /// <param name="register">Block GUID register strategy</param>
         /// <param name="removeElementFragments">Remove editor-only fragments - to prepare the level group for scene import</param>
-        public virtual GameObject BuildLevel(Dictionary<string, TreeNode<MapBlock>> levelBlockGroups, TreeNode<MapBlock> levelBlockGroup, string froceGroupId = null, RegisterStrategy register = RegisterStrategy.None, bool removeElementFragments = false)
+        public virtual GameObject BuildLevel(Dictionary<string, TreeNode<MapBlock>> levelBlockGroups, TreeNode<MapBlock> levelBlockGroup, string forceGroupId = null, RegisterStrategy register = RegisterStrategy.None, bool removeElementFragments = false)
         {
             var map = new Dictionary<GameObject, MapBlock>();
             var root = buildBlock(levelBlockGroup, levelBlockGroups, guidManager, map, register: register).gameObject;
@@ -39,21 +39,21 @@ namespace Assets.Scripts.Builder.Serialization
             {
                 root.GetComponentsInChildren<EditorBlockFragment>(true).ForEach(UnityEngine.Object.DestroyImmediate);
             }
-            load(root.transform, map, froceGroupId);
+            load(root.transform, map, forceGroupId);
             return root;
         }
 
         /// <summary>
         /// Loads level fragments on preinitialized block groups. Fragments are added & configured for group elements.
         /// </summary>
-        private void load(Transform parent, Dictionary<GameObject, MapBlock> map, string froceGroupId = null)
+        private void load(Transform parent, Dictionary<GameObject, MapBlock> map, string forceGroupId = null)
         {
             foreach (Transform childTransform in parent)
             {
                 load(childTransform, map);
             }
 
-            var mapBlock = (froceGroupId != null) ? new MapBlock() {ID = froceGroupId, Group = true} : map.GetValueOrDefault(parent.gameObject);
+            var mapBlock = (forceGroupId != null) ? new MapBlock() {ID = forceGroupId, Group = true} : map.GetValueOrDefault(parent.gameObject);
             if (mapBlock?.Group == true)
             {
                 var group = parent.gameObject.AddComponent<Block>();
