@@ -11,7 +11,7 @@ namespace Assets.Scripts.Logic
         protected HUD hud;
         protected Timer timer;
 
-        protected IEnumerator startTimer(float intialTime, int timeFlow, int delay)
+        protected IEnumerator startTimer(float initialTime, int timeFlow, int delay)
         {
             yield return new WaitForSeconds(delay);
 
@@ -24,7 +24,7 @@ namespace Assets.Scripts.Logic
                 hud.SetTimer(time, timeFlow >= 0 ? 0 : 10);
             };
 
-            timer.setTimer(intialTime, timeFlow);
+            timer.setTimer(initialTime, timeFlow);
             timer.startTimer();
 
             stateMachine.Fire(Trigger.Start);

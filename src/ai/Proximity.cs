@@ -32,7 +32,7 @@ namespace Assets.Scripts.ai
             if (occupants.Any())
             {
                 var distance = occupants
-                    .Select(entitiy => entitiy.transform.position.FromXZ().Distance(transform.position.FromXZ()))
+                    .Select(entity => entity.transform.position.FromXZ().Distance(transform.position.FromXZ()))
                     .OrderBy(d => d).First();
                 
                 

@@ -24,7 +24,7 @@ namespace Assets.Scripts.enemy {
 
         void Awake()
         {
-            patternsArray = parsePatters(patterns);
+            patternsArray = parsePatterns(patterns);
             var dim = patternsArray[0].Dimensions;
             grid = GetComponent<Grid>();
             grid.Width = dim.x;
@@ -48,7 +48,7 @@ namespace Assets.Scripts.enemy {
             }
         }
 
-        Pattern[] parsePatters(string[] strings)
+        Pattern[] parsePatterns(string[] strings)
         {
             var result = new Pattern[strings.Length];
 

@@ -37,9 +37,9 @@ namespace Assets.Scripts.Entities.Enemy
 
     public void Trigger()
     {
-      StartCoroutine(TriggerCouroutine());
+      StartCoroutine(TriggerCoroutine());
     }
-    private IEnumerator TriggerCouroutine()
+    private IEnumerator TriggerCoroutine()
     {
       Show(true);
       yield return new WaitForSeconds(0.1f);

@@ -17,7 +17,7 @@ namespace Assets.Scripts.Entities.Enemy
         [SerializeField] private AudioClip ContactAudioClip;
         [SerializeField] private MeshRenderer bumper;
         
-        protected void ricochet(Rigidbody otherRigidbody, Vector3 direciton, float force, bool absolute = true)
+        protected void ricochet(Rigidbody otherRigidbody, Vector3 direction, float force, bool absolute = true)
         {
             if (absolute)
             {
@@ -25,7 +25,7 @@ namespace Assets.Scripts.Entities.Enemy
             }
             
             force = Mathf.Clamp(force * bumperForce, MinForce, MaxForce);
-            otherRigidbody.AddForce(direciton * force, ForceMode.Impulse);
+            otherRigidbody.AddForce(direction * force, ForceMode.Impulse);
             
             var material =
                 bumper.materials

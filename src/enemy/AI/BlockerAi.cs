@@ -18,14 +18,14 @@ namespace Assets.Scripts.enemy.AI
       public int Distance;
     }
     private static System.Random rng = new System.Random();
-    private System.Collections.Generic.List<DistDir> allPossibleCombinastion;
+    private System.Collections.Generic.List<DistDir> allPossibleCombinations;
 
     void Start()
     {
       var dirs = new[] {0, 1, 2, 3};
       var distances = new[] {0, 1, 2, 3};
 
-      allPossibleCombinastion =
+      allPossibleCombinations =
         dirs
           .SelectMany(dir => distances.Select(dist => { 
             var o = new DistDir();
@@ -40,7 +40,7 @@ namespace Assets.Scripts.enemy.AI
     IEnumerator Move()
     {
       yield return new WaitForSeconds(WaitTime);
-      foreach (var pair in allPossibleCombinastion.Shuffle(rng))
+      foreach (var pair in allPossibleCombinations.Shuffle(rng))
       {
         var dir = Quaternion.AngleAxis(pair.Direction * 90, Vector3.up) * Vector3.right;
         var dist = pair.Distance + 1;
