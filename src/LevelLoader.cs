@@ -62,7 +62,7 @@ namespace Assets.Scripts
         private static void SetLevel(string level, GameplaySettings settings)
         {
             LoadedLevel = level;
-            GameManager.CurrectGameplaySettings = settings;
+            GameManager.CurrentGameplaySettings = settings;
         }
 
         private void Load(string scene, string info)

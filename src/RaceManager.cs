@@ -50,7 +50,7 @@ namespace Assets.Scripts
             EndCheckpoint = GameObject.FindGameObjectWithTag("EndCheckpoint")?.GetComponent<Checkpoint>();
 
 
-            PlayerType[] players = GameManager.CurrectGameplaySettings?.Players;
+            PlayerType[] players = GameManager.CurrentGameplaySettings?.Players;
             balls = new GameEntity[players.Length];
 
             bool splitScreen = DataLayer.Instance.SettingsDataManager.Value.MultiplayerCamera == MultiplayerCameraType.Splitscreen;

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Lifecycle {
 
 		private DataLayer DataLayer;
 
-		public PropertyBinding<IEnumerable<string>> BreadCrumpts;
+		public PropertyBinding<IEnumerable<string>> BreadCrumbs;
 
 		private PropertyBinding<Stack<string>> LevelSections;
 		public PropertyBinding<Level> Level { get; private set; }
@@ -27,7 +27,7 @@ namespace Assets.Scripts.Lifecycle {
 
 		public PropertyBinding<GameObject> SelectedPrefab;
 
-		private Action<GameObject> _onHierarchyGanged = o => { };
+		private Action<GameObject> _onHierarchyChanged = o => { };
 
 		[SerializeField]
 		private WireMeshRenderer boundingBoxRenderer;
@@ -37,15 +37,15 @@ namespace Assets.Scripts.Lifecycle {
 
 		public bool ReplacePrefabModeEnabled;
 
-		public MapSerializer Seriliazer { get; private set; }
+		public MapSerializer Serializer { get; private set; }
 
 		public BlockGuidManager GuidManager { get; private set; }
 
 		public PrefabProvider PrefabProvider { get; private set; }
 
-		public event Action<GameObject> OnHierarchyGanged {
-			add => _onHierarchyGanged += value;
-			remove => _onHierarchyGanged -= value;
+		public event Action<GameObject> OnHierarchyChanged {
+			add => _onHierarchyChanged += value;
+			remove => _onHierarchyChanged -= value;
 		}
 
 		public bool SetLevelName(string name) {
@@ -57,18 +57,18 @@ namespace Assets.Scripts.Lifecycle {
 			return false;
 		}
 
-		public bool isUnsaveChanged() {
+		public bool hasUnsavedChanges() {
 			if(!DataLayer.LevelsData.Levels.Contains(Level.Value.Name)) {
 				return true;
 			}
-			var current = Seriliazer.GetNodes(gameObject);
+			var current = Serializer.GetNodes(gameObject);
 			var serialized = DataLayer.LevelsData.LoadLevel(Level.Value.Name).BlockGroups[LevelSection.Value];
 			return current != serialized;
 		}
 
 		private void Awake() {
 			DataLayer = DataLayer.Instance;
-			BreadCrumpts = new PropertyBinding<IEnumerable<string>>(() => {
+			BreadCrumbs = new PropertyBinding<IEnumerable<string>>(() => {
 				var list = LevelSections.Value.ToList();
 				var rlist = list.Select(m => m).Reverse();
 				var secs = rlist.Select(section => section == "root" ? Level.Value.Name : section).ToList();
@@ -79,7 +79,7 @@ namespace Assets.Scripts.Lifecycle {
 				() => loadedPartsBacking,
 				values => { loadedPartsBacking = values; }
 			);
-			BreadCrumpts.DependsOn(LevelSections);
+			BreadCrumbs.DependsOn(LevelSections);
 			LevelSections.Value = LevelSections.Value;
 
 			GameObject selectedPrefab = null;
@@ -131,7 +131,7 @@ namespace Assets.Scripts.Lifecycle {
 		}
 
 		public void SaveSection(GameObject group, String sectionId) {
-			Level.Value.BlockGroups[sectionId] = Seriliazer.GetNodes(group);
+			Level.Value.BlockGroups[sectionId] = Serializer.GetNodes(group);
 		}
 
 		private void Load(String levelSection, bool clear = false) {
@@ -143,7 +143,7 @@ namespace Assets.Scripts.Lifecycle {
 			
 			PrefabCard.ClearCache();
 			GuidManager = new BlockGuidManager();
-			Seriliazer = new MapSerializer(GuidManager);
+			Serializer = new MapSerializer(GuidManager);
 			PrefabProvider = new PrefabProvider(Level.Value, levelSection, GuidManager, boundingBoxRenderer);
 
 			transform.DestroyChildren();
@@ -152,7 +152,7 @@ namespace Assets.Scripts.Lifecycle {
 				child.SetParent(transform);
 			}
 			Destroy(parent);
-			_onHierarchyGanged(gameObject);
+			_onHierarchyChanged(gameObject);
 			if(transform.childCount > 0) {
 				var o = transform;
 				while(o.childCount > 0) {
@@ -206,7 +206,7 @@ namespace Assets.Scripts.Lifecycle {
 			GuidManager.removeGuid(SelectedPrefab.Value);
 			
 			DestroyImmediate(SelectedPrefab.Value);
-			_onHierarchyGanged(gameObject);
+			_onHierarchyChanged(gameObject);
 			SelectedPrefab.Value = null;
 		}
 
@@ -216,7 +216,7 @@ namespace Assets.Scripts.Lifecycle {
 			var guid = GuidManager.getGuid(section.gameObject);
 			GuidManager.setGuid(guid, unpacked);
 			DestroyImmediate(section.gameObject);
-			_onHierarchyGanged(gameObject);
+			_onHierarchyChanged(gameObject);
 			SelectedPrefab.Value = unpacked;
 		}
 
@@ -271,7 +271,7 @@ namespace Assets.Scripts.Lifecycle {
 			if(SelectedPrefab.Value == null) {
 				return;
 			}
-			var node = Seriliazer.GetNodes(SelectedPrefab.Value, false);
+			var node = Serializer.GetNodes(SelectedPrefab.Value, false);
 			var instance = PrefabProvider.dupe(node);
 			PlaceGameObject(instance, true);
 		}
@@ -305,7 +305,7 @@ namespace Assets.Scripts.Lifecycle {
 				obj.transform.SetParent(parent);
 				obj.transform.Reset();
 			}
-			_onHierarchyGanged(gameObject);
+			_onHierarchyChanged(gameObject);
 			SelectedPrefab.Value = obj;
 		}
 

@@ -12,7 +12,7 @@ namespace Assets.Scripts.Lifecycle
 {
     public class GameManager : SceneMonoBehaviour
     {
-        public static GameplaySettings CurrectGameplaySettings;
+        public static GameplaySettings CurrentGameplaySettings;
 
         [SerializeField] private LevelLifecycle raceManager;
         [SerializeField] private LevelLifecycle customRaceManager;
@@ -47,12 +47,12 @@ namespace Assets.Scripts.Lifecycle
             switch (LevelData.LevelType)
             {
                 case LevelType.Race:
-                    if (CurrectGameplaySettings == null)
+                    if (CurrentGameplaySettings == null)
                     {
                         throw new InvalidOperationException("Current game does not have any settings.");
                     }
 
-                    switch (CurrectGameplaySettings.Type)
+                    switch (CurrentGameplaySettings.Type)
                     {
                         case GameplayType.Campaign:
                             GameplayManager = LevelRoot.transform.InstantiateChild(raceManager).GameplayManager;

@@ -49,7 +49,7 @@ namespace Assets.Scripts.Logic
             Utils.getEnumValues<PlayerType>().Foreach(p => CameraManager.Instance[p] = cam);
             cam.GetComponent<Follow>().Following = transform;
 
-            var players = GameManager.CurrectGameplaySettings.Players;
+            var players = GameManager.CurrentGameplaySettings.Players;
             var arenaUi = FindObjectOfType<UI.ArenaUI>();
             if (arenaUi) OnScoreChanged += arenaUi.ScoreChanged;
             platformSpots = new GameObject[players.Length * 2];

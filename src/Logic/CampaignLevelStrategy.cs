@@ -81,7 +81,7 @@ namespace Assets.Scripts.Logic
                     string nextLevelIdGlobal = campaign.NextGlobal(level.Name);
                     hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
                     if (nextLevelIdGlobal != null)
-						hud.ShowAction(()=>LevelLoader.Instance.LoadLevel(nextLevelIdGlobal, GameManager.CurrectGameplaySettings), GoogleIcons.navigate_next, HUD.ActionPosition.Right);
+						hud.ShowAction(()=>LevelLoader.Instance.LoadLevel(nextLevelIdGlobal, GameManager.CurrentGameplaySettings), GoogleIcons.navigate_next, HUD.ActionPosition.Right);
                     hud.addResult("Personal Best", result.PersonalBest.Value);
                     hud.addResult("Bonus Time", bonusTime);
                     hud.addResult("Race Time", score);

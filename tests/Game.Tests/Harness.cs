@@ -35,7 +35,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             LevelLoader.LoadedLevel = null;
-            GameManager.CurrectGameplaySettings = null;
+            GameManager.CurrentGameplaySettings = null;
             MainMenu.lastProgress = MainMenu.currentProgress = null;
             typeof(SettingsManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }

@@ -112,7 +112,7 @@ namespace Game.Tests
             Boot();
             Campaign.SaveTime(Campaign.Campaign.byName("Straight"), 20);
             StartStraight();
-            Assert.Equal(GameplayType.Practice, GameManager.CurrectGameplaySettings.Type);
+            Assert.Equal(GameplayType.Practice, GameManager.CurrentGameplaySettings.Type);
             Run("touch \"Player 1\" End", "frames 10");
             var straight = Saved<CampaignProgress>("CampaignProgress").getLevel("Straight");
             Assert.InRange(straight.PersonalBest.Value, 1f, 5f);
@@ -125,7 +125,7 @@ namespace Game.Tests
             WriteLevel("Custom");
             Boot();
             Run("click Play", "click Practice", "frames 3", "click CUSTOM", "frames 500");
-            Assert.Equal(GameplayType.CustomRace, GameManager.CurrectGameplaySettings.Type);
+            Assert.Equal(GameplayType.CustomRace, GameManager.CurrentGameplaySettings.Type);
             Run("touch \"Player 1\" End", "frames 60");
             Assert.Equal(State.Win, RaceState);
             Assert.Contains("\"RACE FINISHED\"", Screen);
@@ -175,7 +175,7 @@ namespace Game.Tests
             var block = BuilderManager.Instance.SelectedPrefab.Value;
             Assert.Equal(new Vector3(1, 3, 1), block.GetComponent<MeshFilter>().sharedMesh.bounds.size);
             Assert.NotNull(block.GetComponent<MeshCollider>());
-            var node = BuilderManager.Instance.Seriliazer.GetNodes(BuilderManager.Instance.gameObject);
+            var node = BuilderManager.Instance.Serializer.GetNodes(BuilderManager.Instance.gameObject);
             Assert.Equal("2", node.AllChildren.Single().Item.Attributes["height"]);
             Run("type slope 0", "frames 2");
             var box = block.GetComponent<BoxCollider>();

@@ -87,7 +87,7 @@ namespace Assets.Scripts.Builder.InGame
 
         private void warnSave(Action action)
         {
-            if (builder.Level.Value != null && builder.isUnsaveChanged())
+            if (builder.Level.Value != null && builder.hasUnsavedChanges())
             {
                 var dialog = Instantiate(dialogPrefab);
                 dialog.TitleIcon = "";
@@ -135,7 +135,7 @@ namespace Assets.Scripts.Builder.InGame
             Breadcrumps.OnValueChanged += (enumerable) => {
                 Back.gameObject.SetActive(enumerable.Count() > 1);
             };
-            builder.BreadCrumpts.BindProperty(Breadcrumps);
+            builder.BreadCrumbs.BindProperty(Breadcrumps);
            
             var name = (LevelLoader.LoadedLevel != null && editableLevels.Contains(LevelLoader.LoadedLevel))  
                     ? LevelLoader.LoadedLevel

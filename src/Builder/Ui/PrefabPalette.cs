@@ -11,7 +11,7 @@ namespace Assets.Scripts.Builder.Ui
         private void Start()
         {
             var builder = BuilderManager.Instance;
-            builder.OnHierarchyGanged += root => Refresh(builder);
+            builder.OnHierarchyChanged += root => Refresh(builder);
             Refresh(builder);
         }
 
