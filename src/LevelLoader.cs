@@ -26,8 +26,8 @@ namespace Assets.Scripts
                 SetLevel(MenuLevel, new GameplaySettings(GameplayType.None, PlayerType.P1));
                 var dataLayer = Singleton<DataLayer>.Instance;
                 dataLayer.OnProgress += loadingAnimation.UpdateInfo;
-                dataLayer.OnCompelte += () => _ = Settings.SettingsManager.Instance;
-                dataLayer.OnCompelte += LoadMenu;
+                dataLayer.OnComplete += () => _ = Settings.SettingsManager.Instance;
+                dataLayer.OnComplete += LoadMenu;
                 loadingAnimation.Show(false);
             }
         }

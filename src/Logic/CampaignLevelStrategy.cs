@@ -49,7 +49,7 @@ namespace Assets.Scripts.Logic
         {
             hud.ShowMessage(LevelLoader.LoadedLevel, 1);
             yield return new WaitForSeconds(3);
-            hud.StartCampainLevel(levelTime, extraTime, 4);
+            hud.StartCampaignLevel(levelTime, extraTime, 4);
             StartCoroutine(startTimer(totalTime, -1, 3));
         }
 
@@ -64,7 +64,7 @@ namespace Assets.Scripts.Logic
                     hud.addResult("Personal Best", campaign.Progress.getLevel(level.Name).PersonalBest);
                     hud.addResult("Race Time", null);
                     hud.ShowMessage("Race Failed", 3);
-                    hud.playFailSonud();
+                    hud.playFailSound();
                     hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
                     hud.ShowAction(()=>LevelLoader.Instance.ReloadScene(), GoogleIcons.refresh, HUD.ActionPosition.Right);
                     log(0);

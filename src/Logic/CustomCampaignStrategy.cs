@@ -41,7 +41,7 @@ namespace Assets.Scripts.Logic
 
             hud.addResult("Race Time", timer.Time);
             hud.ShowMessage(reason == State.Win ? "Race Finished" : "Race Failed", 3);
-            if (reason == State.Win) hud.playVictorySound(); else hud.playFailSonud();
+            if (reason == State.Win) hud.playVictorySound(); else hud.playFailSound();
             hud.ShowAction(()=>LevelLoader.Instance.LoadMenu(), GoogleIcons.exit_to_app, HUD.ActionPosition.Left);
             hud.ShowAction(() => LevelLoader.Instance.ReloadScene(), GoogleIcons.refresh, HUD.ActionPosition.Right);
             log(reason == State.Win ? timer.Time : 0);

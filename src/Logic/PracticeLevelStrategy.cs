@@ -52,7 +52,7 @@ namespace Assets.Scripts.Logic
                     hud.addResult("Personal Best", r.PersonalBest);
                     hud.addResult("Race Time", null);
                     hud.ShowMessage("Race Failed", 3);
-                    hud.playFailSonud();
+                    hud.playFailSound();
                     log(0);
                     break;
                 case State.Win:

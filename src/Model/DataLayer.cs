@@ -19,7 +19,7 @@ namespace Assets.Scripts.Model
         [SerializeField] private PreferenceJsonLayer UserLevels;
 
         public event Action<string> OnProgress = progress => { };
-        public event Action OnCompelte = () => { };
+        public event Action OnComplete = () => { };
 
         [SerializeField]
         private bool loadAsync = true;
@@ -78,7 +78,7 @@ namespace Assets.Scripts.Model
             {
                 ReInput.userDataStore?.Load();
             }
-            OnCompelte();
+            OnComplete();
         }
     }
 }

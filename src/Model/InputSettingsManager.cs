@@ -86,7 +86,7 @@ namespace Assets.Scripts.Model {
                 () => Singleton<DataLayer>.Instance.Players.HumanPlayers.Select(p => p.PlayerType),
                 values => {
                     foreach (var playerType in values) {
-                        var controllers    = geAvailableControllers().ToList();
+                        var controllers    = getAvailableControllers().ToList();
                         var currentSetting = settingsManager.Value.InputSettings[playerType];
                         if (!controllers.Contains(currentSetting.Current)) {
                             currentSetting.Current = controllers.First();
@@ -110,7 +110,7 @@ namespace Assets.Scripts.Model {
 
             //---- Input
 
-            InputList = new PropertyBinding<IEnumerable<InputDevice>>(geAvailableControllers, values => { }, true);
+            InputList = new PropertyBinding<IEnumerable<InputDevice>>(getAvailableControllers, values => { }, true);
 
             Input = new PropertyBinding<InputDevice>(
                 () => InputList.Value.Contains(InputDevice) ? InputDevice : InputList.Value.FirstOrDefault(),
@@ -155,9 +155,9 @@ namespace Assets.Scripts.Model {
                                                                               }, positions => { }, true);
 
             Joystick = new PropertyBinding<JoystickPosition>(() => settingsManager.Value.InputSettings[CurrentPlayer].JoystickSettings.Position,
-                                                             joystickPoisition => {
+                                                             joystickPosition => {
                                                                  settingsManager.Value.InputSettings[CurrentPlayer].JoystickSettings.Position =
-                                                                     joystickPoisition;
+                                                                     joystickPosition;
                                                                  settingsManager.Save();
                                                              }, true);
             JoystickList.DependsOn(Input);
@@ -180,7 +180,7 @@ namespace Assets.Scripts.Model {
             ControllerMapping.DependsOn(ControllerMappingList);
         }
 
-        private List<InputDevice> geAvailableControllers() {
+        private List<InputDevice> getAvailableControllers() {
             var controllerList = new List<Controller>();
             if (Accelerometer.IsSupported)
                 controllerList.Add(GyroController);

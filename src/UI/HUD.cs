@@ -46,7 +46,7 @@ namespace Assets.Scripts.UI
             Message.Show(text, seconds);
         }
 
-        public void StartCampainLevel(int levelTime, float bonus, int countdown)
+        public void StartCampaignLevel(int levelTime, float bonus, int countdown)
         {
             ShowInfo(bonus > 0 ? $"Bonus +{bonus:F1}" : null);
             StartRace(levelTime + bonus, countdown);
@@ -88,7 +88,7 @@ namespace Assets.Scripts.UI
             Results.presetResult(label, value.HasValue ? value.Value.ToString("F2") : "-", false, Color.white);
         }
 
-        public void playFailSonud()
+        public void playFailSound()
         {
             Sound.PlayOneShot(FailClip);
         }

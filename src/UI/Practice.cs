@@ -38,14 +38,14 @@ namespace Assets.Scripts.UI
         {
             anims.Clear();
 
-            ISet<string> campaingLevels =
+            ISet<string> campaignLevels =
                 data.CampaignManager.Levels.Select(s => s.Name).ToSet();
 
             var levels = data
                 .LevelsData.Levels
                 .Select(n => data.LevelsData.LoadLevel(n))
                 .Where(l => l.Playable)
-                .Where(l => l.LevelType != LevelType.Arena && !campaingLevels.Contains(l.Name))
+                .Where(l => l.LevelType != LevelType.Arena && !campaignLevels.Contains(l.Name))
                 .ToList();
 
             foreach (Level level in levels)

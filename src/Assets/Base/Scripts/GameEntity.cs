@@ -56,7 +56,7 @@ namespace Assets.Base.Scripts
             if (effects.ContainsKey(EffectType.Speed))
             {
                 var speedEffect = effects[EffectType.Speed];
-                if (speedEffect.TimeOfOccurence + speedEffect.Effect.Duration >= Time.time)
+                if (speedEffect.TimeOfOccurrence + speedEffect.Effect.Duration >= Time.time)
                 {
                     Speed *= speedEffect.Effect.Value;
                     MaxSpeed *= speedEffect.Effect.Value;
@@ -71,12 +71,12 @@ namespace Assets.Base.Scripts
         public class EffectPair
         {
             public Effect Effect;
-            public float TimeOfOccurence;
+            public float TimeOfOccurrence;
 
-            public EffectPair(Effect effect, float timeOfOccurence)
+            public EffectPair(Effect effect, float timeOfOccurrence)
             {
                 Effect = effect;
-                TimeOfOccurence = timeOfOccurence;
+                TimeOfOccurrence = timeOfOccurrence;
             }
         }
     }
