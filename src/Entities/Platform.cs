@@ -50,10 +50,7 @@ namespace Assets.Scripts.Entities
 
         private void OnUp()
         {
-            // the target left before the descent ended: let it go, as FinishDescent does, before the rewind destroys the platform
-            target.GetComponent<Rigidbody>().isKinematic = false;
-            target.GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Interpolate;
-            target.transform.SetParent(parent);
+            ReleaseTarget(); // the target left before the descent ended: let it go before the rewind destroys the platform
             tweener.PlayBackwards();
         }
 
@@ -111,10 +108,15 @@ namespace Assets.Scripts.Entities
 
         private void FinishDescent()
         {
+            ReleaseTarget();
+            StartCoroutine(BreakPlatform());
+        }
+
+        private void ReleaseTarget()
+        {
             target.GetComponent<Rigidbody>().isKinematic = false;
             target.GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Interpolate;
             target.transform.SetParent(parent);
-            StartCoroutine(BreakPlatform());
         }
 
         private IEnumerator BreakPlatform()
